@@ -1,0 +1,597 @@
+using C1.Win.C1FlexGrid;
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using xEngine.Framework;
+
+namespace xEmr
+{
+    public partial class SystemSettings : UserControl, IControlInit
+    {
+        #region Methods
+        private void clearResult()
+        {
+
+            this.lbl_FeedBack.Visible = false;
+            this.tb_ResultCode.Text = string.Empty;
+            this.tb_ResultName.Text = string.Empty;
+            this.tb_Units.Text = string.Empty;
+            this.tb_dp.Text = string.Empty;
+            this.tb_Hostitc.Text = string.Empty;
+            this.tb_HostOrder.Text = string.Empty;
+            foreach (var item in this.gb_ResultDetail.Controls)
+            {
+                // Only text boxes carry error markers here, so other controls in the group are
+                // skipped.
+                if (item.GetType() != typeof(TextBox))
+                    continue;
+                this.errResultTab.SetError((Control)(TextBox)item, "");
+            }
+            // Setting the row count to 1 keeps the header row and removes every instrument row.
+            this.fg_IRC.Rows.Count = 1;
+        }
+        private void resetResult()
+        {
+
+            if (this.currentResult != null)
+            {
+                // The row is located through the record stored in the hidden "object" column. A
+                // result of 0 or less means no data row matched, since row 0 is the header.
+                int index = this.fg_Results.FindRow(this.currentResult, 1, this.fg_Results.Cols.IndexOf("object"), false);
+                if (index > 0)
+                {
+                    this.fg_Results.Rows[index].Style = this.csNotSelected;
+                    this.currentResult = (xSysResults)null;
+                }
+            }
+            // This clears the change flag even when no row was selected.
+            this.ResultHasChange = false;
+        }
+        private void tb_KeyDown(object sender, KeyEventArgs e)
+        {
+
+            Control control = (Control)sender;
+            this.errResultTab.SetError(control, "");
+        }
+        /// <summary>
+        /// A new result must not match any row. An existing result already has its own row, so a
+        /// single match is expected, and only a second match counts as a duplicate.
+        /// </summary>
+        private bool isDuplicateResult(C1FlexGrid fg, string col, object obj, bool newResult)
+        {
+
+            List<int> indexList = this.fgFindAllRows(fg, col, obj);
+            if (newResult)
+                return indexList.Count > 0;
+            return indexList.Count > 1;
+        }
+        /// <summary>
+        /// This returns every row index whose cell in the named column matches obj. Row 0 is the
+        /// header, so the search starts at 1.
+        /// </summary>
+        private List<int> fgFindAllRows(C1FlexGrid fg, string col, object obj)
+        {
+
+            List<int> intList = new List<int>();
+            int start = 1;
+            // With fewer than two rows there is only the header, so the result is an empty list.
+            if (fg.Rows.Count < 2)
+                return intList;
+            while (true)
+            {
+                int num = fg.FindRow(obj, start, this.fg_Results.Cols.IndexOf(col), false);
+                if (num == -1)
+                    break;
+                intList.Add(num);
+                // Stop at the last row rather than asking FindRow to search from past the end of
+                // the grid.
+                if (num == fg.Rows.Count - 1)
+                    break;
+                start = num + 1;
+            }
+            return intList;
+        }
+        private void initFgIRC()
+        {
+
+            this.fg_IRC.Rows.Count = 1;
+            // Columns 3 and 4 are hidden. They carry the stored code record and the device id used
+            // when saving.
+            this.fg_IRC.Cols.Count = 5;
+            this.fg_IRC.Cols[1].Name = "inst";
+            this.fg_IRC.Cols[2].Name = "irc";
+            this.fg_IRC.Cols[3].Name = "object";
+            this.fg_IRC.Cols[4].Name = "instID";
+            this.fg_IRC.Rows[0]["inst"] = (object)"Instrument";
+            this.fg_IRC.Rows[0]["irc"] = (object)"Code";
+            this.fg_IRC.Cols[3].Visible = false;
+            this.fg_IRC.Cols[4].Visible = false;
+            // Instrument names come from the device list and cannot be edited. Only the code
+            // column is editable.
+            this.fg_IRC.Cols["inst"].AllowEditing = false;
+            foreach (xdevices instrument in this.instrumentList)
+            {
+                this.fg_IRC.Rows.Add();
+                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["inst"] = (object)instrument.device_description;
+                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["instID"] = (object)instrument.device_id;
+                // With no current result there are no stored codes to load, so only instrument
+                // names and ids are filled in.
+                if (this.currentResult != null)
+                {
+                    // Stored instrument codes are looked up per instrument by result code and
+                    // device id.
+                    xSysIRC xsysIrc = Common.m_db.ReadIRCByRcode(this.currentResult.rs_code, instrument.device_id);
+                    if (xsysIrc != null)
+                    {
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["irc"] = (object)xsysIrc.irc_irc;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)xsysIrc;
+                    }
+                    else
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)null;
+                }
+            }
+            this.fg_IRC.AutoSizeCols();
+            this.fg_IRC.ExtendLastCol = true;
+        }
+        private void init4Alpha()
+        {
+
+            // A type must be selected, and a result must be loaded, before the alpha layout is
+            // applied.
+            if (this.currentResult == null || this.cb_ResultType.SelectedIndex == -1)
+                return;
+            // The handler is removed before it is added so the button never ends up with two
+            // handlers after repeated switches between the numeric and alpha types. Removing a
+            // handler that is not attached does nothing. After this, Add New Range opens the alpha
+            // range editor.
+            this.btn_AddNewRange.Click -= new EventHandler(btn_AddNewRange_Click);
+            this.btn_AddNewRange.Click += new EventHandler(btn_AddNewAlphaRange_click);
+            // The type on the record is changed in memory here. It reaches the database only
+            // through Save.
+            this.currentResult.rs_type = 1;
+            this.lbl_dp.Text = "Alpha Range:";
+            this.lbl_dp.Visible = true;
+            this.tb_dp.Visible = false;
+            this.tb_RangeText.Visible = true;
+            this.tb_RangeText.Visible = true;
+            this.setupRefRngAlphaFG(this.currentResult);
+            this.tb_RangeText.Focus();
+            this.gb_AlphaRange.Visible = false;
+        }
+        private void init4Numeric()
+        {
+
+            if (this.currentResult == null)
+                return;
+            // This mirrors init4Alpha. Removing the alpha handler and then adding the numeric one
+            // leaves exactly one Click handler on the shared Add New Range button.
+            this.btn_AddNewRange.Click -= new EventHandler(btn_AddNewAlphaRange_click);
+            this.btn_AddNewRange.Click += new EventHandler(btn_AddNewRange_Click);
+            this.currentResult.rs_type = 0;
+            this.lbl_dp.Text = "Decimal Point:";
+            this.lbl_dp.Visible = true;
+            this.tb_dp.Visible = true;
+            this.tb_RangeText.Visible = false;
+            this.setupRefRngFG(this.currentResult);
+            this.tb_dp.Enabled = true;
+            this.tb_dp.Focus();
+            this.gb_RefRange.Visible = false;
+        }
+        #endregion Methods
+
+        #region Events
+
+        #region ComboBox
+        private void cb_ResultType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+
+            if (this.cb_ResultType.SelectedIndex == -1)
+                return;
+            int? selectedValue = this.cb_ResultType.SelectedValue as int?;
+            int num = 0;
+            // SelectedValue is read as a nullable int, so a non-int value gives null and goes to
+            // the alpha path. Only a value of exactly 0 selects the numeric layout.
+            if (selectedValue.GetValueOrDefault() == num & selectedValue.HasValue)
+                this.init4Numeric();
+            else
+                this.init4Alpha();
+        }
+        #endregion
+
+        #region Button
+        private void btn_Save_Update_Click(object sender, EventArgs e)
+        {
+
+            // Save does nothing unless an edit has set ResultHasChange.
+            if (!this.ResultHasChange)
+                return;
+            Cursor.Current = Cursors.WaitCursor;
+            bool flag = false;
+            // A null currentResult means a new result is being created, so any existing row with
+            // this code counts as a duplicate.
+            if (this.isDuplicateResult(this.fg_Results, "code", (object)this.tb_ResultCode.Text, this.currentResult == null))
+            {
+                this.errResultTab.SetError((Control)this.tb_ResultCode, "This Code has already been used, try a different code");
+                flag = true;
+            }
+            if (this.tb_ResultCode.Text == string.Empty)
+            {
+                this.errResultTab.SetError((Control)this.tb_ResultCode, "You must specify a Code");
+                flag = true;
+            }
+            if (this.tb_Hostitc.Text == string.Empty)
+            {
+                this.errResultTab.SetError((Control)this.tb_Hostitc, "You must specify a Host Code");
+                flag = true;
+            }
+            int result1;
+            // Only a failed integer parse flags this field here.
+            if (!int.TryParse(this.tb_dp.Text, out result1))
+            {
+                this.errResultTab.SetError((Control)this.tb_dp, "Decimal must be between 0 and 4");
+                flag = true;
+            }
+            int result2;
+            if (!int.TryParse(this.tb_HostOrder.Text, out result2))
+            {
+                this.errResultTab.SetError((Control)this.tb_HostOrder, "Host order must be between 0 and 999");
+                flag = true;
+            }
+            if (this.tb_ResultName.Text == string.Empty)
+            {
+                this.errResultTab.SetError((Control)this.tb_ResultName, "You must enter a test name");
+                flag = true;
+            }
+            if (this.cb_ResultType.SelectedIndex == -1)
+            {
+                this.errResultTab.SetError((Control)this.cb_ResultType, "You must select a result type");
+                flag = true;
+            }
+            // Every check above runs before this point, so all faulty fields show their error
+            // markers at once instead of one at a time.
+            if (flag)
+            {
+                Cursor.Current = Cursors.Default;
+                this.lbl_FeedBack.Text = "Check page for errors.";
+                this.lbl_FeedBack.Visible = true;
+            }
+            else
+            {
+                this.tb_ResultName.Focus();
+                // An rs_id of -1 marks a result that has never been stored, so it takes the insert
+                // path like a brand new one.
+                if (this.currentResult == null || this.currentResult.rs_id == -1)
+                {
+                    xSysResults result3 = this.SetupxResultStaticClass();
+                    // The result is inserted first because its new id is needed as the foreign key
+                    // for each range inserted below.
+                    int rsID = Common.m_db.InsertSysResult(result3);
+                    // Index 0 of the type combo is the numeric type. Any other type saves the
+                    // alpha ranges instead.
+                    if (this.cb_ResultType.SelectedIndex == 0)
+                    {
+                        // Row 0 is the header. Each data row holds its range record in the hidden
+                        // "object" column.
+                        for (int index = 1; index < this.fg_RefRange.Rows.Count; ++index)
+                        {
+                            xRefRngNum xRefRngNum = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
+                            xRefRngNum.rr_rsid = rsID;
+                            int id = Common.m_db.InsertRefRngNum(xRefRngNum);
+                            // The returned id is written back into the record so a later save
+                            // updates this row instead of inserting it again.
+                            xRefRngNum.rr_id = id;
+                        }
+                    }
+                    else
+                    {
+                        for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
+                        {
+                            xRefRngAlpha xRefRngAlpha = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
+                            xRefRngAlpha.ar_rsid = rsID;
+                            Common.m_db.InsertOrUpdateRefRngAlpha(xRefRngAlpha);
+                        }
+                    }
+                    // Only instruments whose code cell has been filled in get an instrument code
+                    // record.
+                    for (int index = 1; index < this.fg_IRC.Rows.Count; ++index)
+                    {
+                        if (this.fg_IRC.Rows[index]["irc"] != null)
+                        {
+                            xSysIRC xSysIrc1 = new xSysIRC();
+                            xSysIrc1.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
+                            // Instrument codes are linked by the result code, not by the result
+                            // id.
+                            xSysIrc1.irc_rcode = result3.rs_code;
+                            xSysIrc1.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            // An id of -1 marks the record as not yet stored for
+                            // InsertOrUpdateIRC.
+                            xSysIrc1.irc_id = -1;
+                            xSysIRC xSysIrc2 = xSysIrc1;
+                            Common.m_db.InsertOrUpdateIRC(xSysIrc2);
+                        }
+                    }
+                    this.AddToFgResults(result3);
+                    this.gb_ResultDetail.Visible = false;
+                }
+                else
+                {
+                    // The old instance is kept so UpdateFgResults can find the grid row that still
+                    // refers to it.
+                    xSysResults oldResult = this.currentResult;
+                    this.currentResult = this.SetupResultStaticClass(this.currentResult);
+                    Common.m_db.UpdateSysResult(this.currentResult);
+                    Common.m_db.UpdateSysResult(this.currentResult);
+                    if (this.cb_ResultType.SelectedIndex == 0)
+                    {
+                        for (int index = 1; index < this.fg_RefRange.Rows.Count; ++index)
+                        {
+                            xRefRngNum xRefRngNum = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
+                            xRefRngNum.rr_rsid = this.currentResult.rs_id;
+                            // An rr_id of -1 marks a range added in this session, so it is
+                            // inserted. Ranges that were already stored are updated.
+                            if (xRefRngNum.rr_id == -1)
+                            {
+                                int id = Common.m_db.InsertRefRngNum(xRefRngNum);
+                                xRefRngNum.rr_id = id;
+                            }
+                            else
+                                Common.m_db.UpdateRefRngNum(xRefRngNum);
+                        }
+                    }
+                    else
+                    {
+                        for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
+                        {
+                            xRefRngAlpha xRefRngAlpha = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
+                            xRefRngAlpha.ar_rsid = this.currentResult.rs_id;
+                            Common.m_db.InsertOrUpdateRefRngAlpha(xRefRngAlpha);
+                        }
+                    }
+                    for (int index = 1; index < this.fg_IRC.Rows.Count; ++index)
+                    {
+                        // A row either already carries a stored code record, or gets a new one if
+                        // a code has been typed in. Rows with neither are skipped.
+                        xSysIRC tmp = (xSysIRC)this.fg_IRC.Rows[index]["object"];
+                        if (tmp == null && this.fg_IRC.Rows[index]["irc"] != null)
+                        {
+                            tmp = new xSysIRC();
+                            tmp.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
+                            tmp.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            tmp.irc_rcode = this.currentResult.rs_code;
+                            tmp.irc_id = -1;
+                        }
+                        if (tmp != null)
+                        {
+                            // The code is taken from the cell again so edits to an existing record
+                            // are saved.
+                            tmp.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            Common.m_db.InsertOrUpdateIRC(tmp);
+                        }
+                    }
+                    this.UpdateFgResults(oldResult, this.currentResult);
+                }
+                this.gb_ResultDetail.Visible = false;
+                Cursor.Current = Cursors.Default;
+                this.lbl_ResultTab.Text = "Changes have been saved.";
+                this.lbl_ResultTab.Visible = true;
+                // This clears the row highlight and drops currentResult, so the next save starts
+                // from a new selection.
+                this.resetResult();
+                this.ResultHasChange = false;
+            }
+        }
+        #endregion
+
+        #region Add New Range
+        private void btn_AddNewRange_Click(object sender, EventArgs e)
+        {
+
+            this.resetRRSelect();
+            this.tb_AgeLow.Text = string.Empty;
+            this.tb_AgeHigh.Text = string.Empty;
+            this.tb_sex.Text = string.Empty;
+            this.tb_CritHigh.Text = string.Empty;
+            this.tb_CritLow.Text = string.Empty;
+            this.tb_low.Text = string.Empty;
+            this.tb_high.Text = string.Empty;
+            this.btn_refrange.Text = "Add";
+            this.gb_AlphaRange.Visible = false;
+            this.gb_RefRange.Visible = true;
+            this.tb_AgeLow.Focus();
+        }
+        #endregion
+
+        #region Numeric Reference Ranges
+        private void setupRefRngFG(xSysResults res_)
+        {
+
+            // The grid is rebuilt from the database for this result's id, so unsaved range edits
+            // are discarded.
+            this.initRefRngFG();
+            foreach (xRefRngNum xRefRngNum in Common.m_db.ReadRefRngNum(res_.rs_id))
+            {
+                this.fg_RefRange.Rows.Add();
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(xRefRngNum.rr_agelow);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(xRefRngNum.rr_agehigh);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)xRefRngNum.rr_sex;
+                // Values are formatted with the result's decimal places, so changing rs_dp changes
+                // how every range is displayed.
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_criticallow, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_low, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_high, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_criticalhigh, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)xRefRngNum;
+            }
+            this.fg_AlphaRanges.Visible = false;
+            this.fg_RefRange.Visible = true;
+        }
+        private void initRefRngFG()
+        {
+
+            // MouseUp is detached during the rebuild and attached again at the end. This keeps the
+            // handler attached only once, however often the grid is reset.
+            this.fg_RefRange.MouseUp -= new MouseEventHandler(fg_RefRange_MouseUp);
+            this.fg_RefRange.Rows.Count = 1;
+            // Column 4 holds the range record itself and stays hidden.
+            this.fg_RefRange.Cols.Count = 9;
+            this.fg_RefRange.Cols[1].Name = "agelow";
+            this.fg_RefRange.Cols[2].Name = "agehigh";
+            this.fg_RefRange.Cols[3].Name = "sex";
+            this.fg_RefRange.Cols[4].Name = "object";
+            this.fg_RefRange.Cols[5].Name = "criticallow";
+            this.fg_RefRange.Cols[6].Name = "low";
+            this.fg_RefRange.Cols[7].Name = "high";
+            this.fg_RefRange.Cols[8].Name = "criticalhigh";
+            this.fg_RefRange.Cols[4].Visible = false;
+            this.fg_RefRange.Rows[0]["agelow"] = (object)"Age Low";
+            this.fg_RefRange.Rows[0]["agehigh"] = (object)"Age High";
+            this.fg_RefRange.Rows[0]["sex"] = (object)"Sex";
+            this.fg_RefRange.Rows[0]["criticalhigh"] = (object)"Crit Hi";
+            this.fg_RefRange.Rows[0]["high"] = (object)"High";
+            this.fg_RefRange.Rows[0]["criticallow"] = (object)"Crit Low";
+            this.fg_RefRange.Rows[0]["low"] = (object)"Low";
+            this.fg_RefRange.AutoSizeCols();
+            this.fg_RefRange.MouseUp += new MouseEventHandler(fg_RefRange_MouseUp);
+        }
+        private void fg_RefRange_MouseUp(object sender, MouseEventArgs e)
+        {
+
+            int mouseRow = this.fg_RefRange.MouseRow;
+            // Clicks on the header row, or outside any row, give a MouseRow below 1 and are
+            // ignored.
+            if (mouseRow < 1)
+                return;
+            this.resetRRSelect();
+            // The selected record is edited in place. btn_refrange_Click then writes back into
+            // this same instance.
+            this.currentRefRngNum = (xRefRngNum)this.fg_RefRange.Rows[mouseRow]["object"];
+            this.setupRRDetail(this.currentRefRngNum);
+            this.gb_RefRange.Visible = true;
+            this.btn_refrange.Text = "Update";
+            this.btn_RefRemove.Visible = true;
+        }
+        private void setupRRDetail(xRefRngNum rr_)
+        {
+
+            this.tb_AgeLow.Text = Common.returnAge(rr_.rr_agelow);
+            this.tb_AgeHigh.Text = Common.returnAge(rr_.rr_agehigh);
+            this.tb_sex.Text = rr_.rr_sex;
+            this.tb_CritHigh.Text = Common.returnPrecisionResult(rr_.rr_criticalhigh, this.currentResult.rs_dp);
+            this.tb_CritLow.Text = Common.returnPrecisionResult(rr_.rr_criticallow, this.currentResult.rs_dp);
+            this.tb_low.Text = Common.returnPrecisionResult(rr_.rr_low, this.currentResult.rs_dp);
+            this.tb_high.Text = Common.returnPrecisionResult(rr_.rr_high, this.currentResult.rs_dp);
+        }
+        private void btn_refrange_Click(object sender, EventArgs e)
+        {
+
+            // Any add or update of a range marks the result as changed, which allows Save to run.
+            this.ResultHasChange = true;
+            xRefRngNum tmp;
+            if (this.currentRefRngNum == null)
+            {
+                tmp = new xRefRngNum();
+                // Both ids start at -1. rr_rsid is filled in at save time, and an rr_id of -1
+                // makes the save insert the range.
+                tmp.rr_rsid = -1;
+                tmp.rr_id = -1;
+                this.btn_RefRemove.Visible = false;
+            }
+            else
+            {
+                tmp = this.currentRefRngNum;
+                this.btn_RefRemove.Visible = true;
+            }
+            // Ages and values are parsed from the text boxes every time, so an update overwrites
+            // all fields of the record.
+            tmp.rr_agelow = Common.convertAge(this.tb_AgeLow.Text);
+            tmp.rr_agehigh = Common.convertAge(this.tb_AgeHigh.Text);
+            tmp.rr_low = Common.convertDecimal(this.tb_low.Text);
+            tmp.rr_high = Common.convertDecimal(this.tb_high.Text);
+            tmp.rr_criticallow = Common.convertDecimal(this.tb_CritLow.Text);
+            tmp.rr_criticalhigh = Common.convertDecimal(this.tb_CritHigh.Text);
+            tmp.rr_sex = this.tb_sex.Text;
+            if (this.fg_RefRange.Rows.Count > 1)
+            {
+                // FindRow compares against the record in the hidden "object" column. An edited
+                // range is found in its own row and updated there. A new range is not found and is
+                // appended.
+                int index = this.fg_RefRange.FindRow((object)tmp, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
+                if (index < 1)
+                {
+                    this.addRR(tmp);
+                }
+                else
+                {
+                    this.fg_RefRange.Rows[index]["criticallow"] = (object)Common.returnPrecisionResult(tmp.rr_criticallow, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["low"] = (object)Common.returnPrecisionResult(tmp.rr_low, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["high"] = (object)Common.returnPrecisionResult(tmp.rr_high, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["criticalhigh"] = (object)Common.returnPrecisionResult(tmp.rr_criticalhigh, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["agelow"] = (object)Common.returnAge(tmp.rr_agelow);
+                    this.fg_RefRange.Rows[index]["agehigh"] = (object)Common.returnAge(tmp.rr_agehigh);
+                    this.fg_RefRange.Rows[index]["sex"] = (object)tmp.rr_sex;
+                    this.fg_RefRange.Rows[index]["object"] = (object)tmp;
+                }
+            }
+            else
+                this.addRR(tmp);
+            // The selection is cleared so the next click on Add starts a fresh range instead of
+            // editing this one.
+            this.resetRRSelect();
+            this.fg_RefRange.Refresh();
+            this.fg_RefRange.AutoSizeCols();
+            this.gb_RefRange.Visible = false;
+        }
+        private void addRR(xRefRngNum rr)
+        {
+
+            // A new row is appended after the last one. Its record goes in the hidden column so
+            // save and later edits can find it.
+            this.fg_RefRange.Rows.Add();
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(rr.rr_agelow);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(rr.rr_agehigh);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)rr.rr_sex;
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(rr.rr_criticallow, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(rr.rr_low, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(rr.rr_high, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(rr.rr_criticalhigh, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)rr;
+        }
+        private void resetRRSelect()
+        {
+
+            if (this.currentRefRngNum == null)
+                return;
+            // The normal style is restored on the selected range row before the selection is
+            // dropped.
+            int index = this.fg_RefRange.FindRow((object)this.currentRefRngNum, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
+            if (index > 0)
+                this.fg_RefRange.Rows[index].Style = this.csNotSelected;
+            this.currentRefRngNum = (xRefRngNum)null;
+        }
+        private void btn_CancelRefRng_Click(object sender, EventArgs e)
+        {
+
+            this.gb_RefRange.Visible = false;
+        }
+        #endregion
+
+        #region Result Alpha Range
+        private void btn_AddNewAlphaRange_click(object sender, EventArgs e)
+        {
+
+            // Any selected alpha range is released before the editor is cleared for a new entry.
+            this.resetARSelect();
+            this.tb_AlphaRangeValue.Text = string.Empty;
+            // An index of -1 leaves no flag chosen for the new range.
+            this.cb_AlphaFlag.SelectedIndex = -1;
+            this.gb_RefRange.Visible = false;
+            this.btn_AlphaSaveUpdate.Text = "Save";
+            this.btn_AlphaRangeRemove.Visible = false;
+            this.gb_AlphaRange.Visible = true;
+            this.tb_AlphaRangeValue.Focus();
+        }
+        #endregion
+
+        #endregion
+    }
+}
