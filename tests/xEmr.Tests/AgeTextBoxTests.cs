@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace xEmr.Tests
+{
+    public class AgeTextBoxTests
+    {
+        class Box : ageTextBox.ageTextBox
+        {
+            /// <summary>Delivers one character as a form does: KeyDown, then KeyPress unless KeyDown suppressed it.</summary>
+            public bool Type(char c, Keys key)
+            {
+                var down = new KeyEventArgs(key);
+                OnKeyDown(down);
+                if (down.SuppressKeyPress) return false;
+                var press = new KeyPressEventArgs(c);
+                OnKeyPress(press);
+                if (press.Handled) return false;
+                SelectedText = c.ToString();
+                return true;
+            }
+        }
+
+        [Fact]
+        public void AcceptsNumberThenOneUnit()
+        {
+            var box = new Box();
+            Assert.False(box.Type('M', Keys.M));
+            Assert.True(box.Type('3', Keys.D3));
+            Assert.True(box.Type('M', Keys.M));
+            Assert.False(box.Type('D', Keys.D));
+            Assert.Equal("3M", box.Text);
+        }
+
+        [Fact]
+        public void EditorRoundTripsValue()
+        {
+            var box = new Box();
+            box.C1EditorInitialize("5D", new Hashtable { { "Font", SystemFonts.DefaultFont }, { "BackColor", Color.White }, { "ForeColor", Color.Black } });
+            Assert.Equal("5D", box.C1EditorGetValue());
+        }
+    }
+}
