@@ -53,7 +53,7 @@ namespace xEmr
                     List<xOrderData> orderData = new List<xOrderData>();
                     foreach (xSysITC itc in ITCs)
                     {
-                        List<xOrderData> summary = Common.m_db.ReadOrderData("O", itc.itc_itc);
+                        List<xOrderData> summary = Common.m_db.ReadOrderData("O", itc.itc_tcode);
                         if (summary != null)
                             orderData.AddRange(summary);
                     }
@@ -149,7 +149,7 @@ namespace xEmr
             int OrderNr = 1;
             foreach (xOrderData o in orderslist)
             {
-                // A test code with no ITC for this instrument gives null, and reading itc_tcode
+                // A test code with no ITC for this instrument gives null, and reading itc_itc
                 // then throws, which aborts the device loop.
                 xSysITC itc = Common.m_db.ReadITCByTcode(o.order_itc, instrument);
 
@@ -158,7 +158,7 @@ namespace xEmr
                         f02_SequenceNr = OrderNr++,
                         f03_SpecimenIds = new List<string>() { o.order_sampleid }
                     };
-                xAstmTestInfo Test = new xAstmTestInfo(Storage) { c04_TestCode = itc.itc_tcode };
+                xAstmTestInfo Test = new xAstmTestInfo(Storage) { c04_TestCode = itc.itc_itc };
                 Order.f05_TestIds.Add(Test);
 
                 xAstmPhysicianInfo Ordering = new xAstmPhysicianInfo(Storage)

@@ -196,8 +196,8 @@ namespace xEmr
                     Common.m_log.Info("Starting Main Loop");
                     LoginScreeng loginscreeng = new LoginScreeng();
                     // The login dialog is reused on every pass. A successful login builds a new
-                    // dashboard and, when it closes, returns to login. Only NoLicense or Abort end
-                    // the loop.
+                    // dashboard and, when it closes, returns to login. NoLicense, Abort or Exit to
+                    // Windows end the loop.
                     while (continueLoop)
                     {
                         loginscreeng.ShowDialog();
@@ -214,6 +214,7 @@ namespace xEmr
                                 break;
                             case eLogin.NoLicense:
                             case eLogin.Abort:
+                            case eLogin.ExitToWindows:
                                 continueLoop = false;
                                 break;
                         }

@@ -125,6 +125,7 @@ namespace xEmr
             this.ckb_Enabled.TabIndex = 10;
             this.ckb_Enabled.Text = "Physician Enabled";
             this.ckb_Enabled.UseVisualStyleBackColor = true;
+            this.ckb_Enabled.Click += new System.EventHandler(this.itemChanged);
             // 
             // tb_MiddleName
             // 
@@ -132,6 +133,7 @@ namespace xEmr
             this.tb_MiddleName.Name = "tb_MiddleName";
             this.tb_MiddleName.Size = new System.Drawing.Size(146, 20);
             this.tb_MiddleName.TabIndex = 9;
+            this.tb_MiddleName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.itemChanged);
             // 
             // tb_FirstName
             // 
@@ -139,6 +141,7 @@ namespace xEmr
             this.tb_FirstName.Name = "tb_FirstName";
             this.tb_FirstName.Size = new System.Drawing.Size(146, 20);
             this.tb_FirstName.TabIndex = 8;
+            this.tb_FirstName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.itemChanged);
             // 
             // tb_LastName
             // 
@@ -146,6 +149,7 @@ namespace xEmr
             this.tb_LastName.Name = "tb_LastName";
             this.tb_LastName.Size = new System.Drawing.Size(146, 20);
             this.tb_LastName.TabIndex = 7;
+            this.tb_LastName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.itemChanged);
             // 
             // tb_UPIN
             // 
@@ -153,6 +157,7 @@ namespace xEmr
             this.tb_UPIN.Name = "tb_UPIN";
             this.tb_UPIN.Size = new System.Drawing.Size(146, 20);
             this.tb_UPIN.TabIndex = 6;
+            this.tb_UPIN.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.itemChanged);
             // 
             // tb_code
             // 
@@ -160,6 +165,7 @@ namespace xEmr
             this.tb_code.Name = "tb_code";
             this.tb_code.Size = new System.Drawing.Size(68, 20);
             this.tb_code.TabIndex = 5;
+            this.tb_code.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.itemChanged);
             // 
             // label6
             // 

@@ -207,9 +207,10 @@ namespace xEmr
                 return;
             Cursor.Current = Cursors.WaitCursor;
             bool flag = false;
-            // A null currentResult means a new result is being created, so any existing row with
-            // this code counts as a duplicate.
-            if (this.isDuplicateResult(this.fg_Results, "code", (object)this.tb_ResultCode.Text, this.currentResult == null))
+            // A null currentResult, or one not stored yet (rs_id below 1, as New makes it), means a
+            // new result is being created, so any existing row with this code counts as a
+            // duplicate.
+            if (this.isDuplicateResult(this.fg_Results, "code", (object)this.tb_ResultCode.Text, this.currentResult == null || this.currentResult.rs_id < 1))
             {
                 this.errResultTab.SetError((Control)this.tb_ResultCode, "This Code has already been used, try a different code");
                 flag = true;
@@ -395,6 +396,7 @@ namespace xEmr
             this.tb_low.Text = string.Empty;
             this.tb_high.Text = string.Empty;
             this.btn_refrange.Text = "Add";
+            this.btn_RefRemove.Visible = false;
             this.gb_AlphaRange.Visible = false;
             this.gb_RefRange.Visible = true;
             this.tb_AgeLow.Focus();
@@ -573,6 +575,32 @@ namespace xEmr
 
             this.gb_RefRange.Visible = false;
         }
+        /// <summary>
+        /// Removes the selected range from the grid, and from the database at once when it is
+        /// stored (rr_id above 0). A range added since the last save is only in the grid.
+        /// </summary>
+        private void btn_RefRemove_Click(object sender, EventArgs e)
+        {
+
+            if (this.currentRefRngNum == null)
+                return;
+            xRefRngNum removed = this.currentRefRngNum;
+            this.resetRRSelect();
+            if (removed.rr_id > 0)
+                Common.m_db.DeleteRefRngNum(removed);
+            // The grid is rebuilt from the ranges that stay.
+            List<xRefRngNum> ranges = new List<xRefRngNum>();
+            for (int index = 1; index < this.fg_RefRange.Rows.Count; ++index)
+            {
+                if (this.fg_RefRange.Rows[index]["object"] != removed)
+                    ranges.Add((xRefRngNum)this.fg_RefRange.Rows[index]["object"]);
+            }
+            this.initRefRngFG();
+            foreach (xRefRngNum rr in ranges)
+                this.addRR(rr);
+            this.fg_RefRange.AutoSizeCols();
+            this.gb_RefRange.Visible = false;
+        }
         #endregion
 
         #region Result Alpha Range
@@ -587,8 +615,153 @@ namespace xEmr
             this.gb_RefRange.Visible = false;
             this.btn_AlphaSaveUpdate.Text = "Save";
             this.btn_AlphaRangeRemove.Visible = false;
+            this.tb_AlphaRangeValue.Enabled = true;
             this.gb_AlphaRange.Visible = true;
             this.tb_AlphaRangeValue.Focus();
+        }
+        /// <summary>
+        /// Mirrors setupRefRngFG for the alpha ranges: the grid is rebuilt from the database for
+        /// this result's id, each row keeping its xRefRngAlpha in the hidden "object" column.
+        /// </summary>
+        private void setupRefRngAlphaFG(xSysResults res_)
+        {
+
+            this.initRefRngAlphaFG();
+            foreach (xRefRngAlpha xRefRngAlpha in Common.m_db.ReadRefRngAlphas(res_.rs_id))
+                this.addAR(xRefRngAlpha);
+            this.fg_AlphaRanges.AutoSizeCols();
+            this.fg_RefRange.Visible = false;
+            this.fg_AlphaRanges.Visible = true;
+        }
+        private void initRefRngAlphaFG()
+        {
+
+            // As in initRefRngFG, MouseUp is attached only once however often the grid is reset.
+            this.fg_AlphaRanges.MouseUp -= new MouseEventHandler(fg_AlphaRanges_MouseUp);
+            this.resetARSelect();
+            this.fg_AlphaRanges.Rows.Count = 1;
+            this.fg_AlphaRanges.Cols.Count = 4;
+            this.fg_AlphaRanges.Cols[1].Name = "value";
+            this.fg_AlphaRanges.Cols[2].Name = "flag";
+            this.fg_AlphaRanges.Cols[3].Name = "object";
+            this.fg_AlphaRanges.Cols[3].Visible = false;
+            this.fg_AlphaRanges.Rows[0]["value"] = (object)"Value";
+            this.fg_AlphaRanges.Rows[0]["flag"] = (object)"Flag";
+            this.fg_AlphaRanges.AutoSizeCols();
+            this.fg_AlphaRanges.MouseUp += new MouseEventHandler(fg_AlphaRanges_MouseUp);
+        }
+        private void addAR(xRefRngAlpha ar)
+        {
+
+            this.fg_AlphaRanges.Rows.Add();
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["value"] = (object)ar.ar_value;
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["flag"] = (object)ar.ar_flag;
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["object"] = (object)ar;
+        }
+        private void resetARSelect()
+        {
+
+            if (this.currentRefRngAlpha == null)
+                return;
+            int index = this.fg_AlphaRanges.FindRow((object)this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
+            if (index > 0)
+                this.fg_AlphaRanges.Rows[index].Style = this.csNotSelected;
+            this.currentRefRngAlpha = (xRefRngAlpha)null;
+        }
+        /// <summary>
+        /// Opens the selected range in the editor. The value is what identifies a stored alpha
+        /// range, so only its flag can be updated; a new value is a new range.
+        /// </summary>
+        private void fg_AlphaRanges_MouseUp(object sender, MouseEventArgs e)
+        {
+
+            int mouseRow = this.fg_AlphaRanges.MouseRow;
+            if (mouseRow < 1)
+                return;
+            this.resetARSelect();
+            this.currentRefRngAlpha = (xRefRngAlpha)this.fg_AlphaRanges.Rows[mouseRow]["object"];
+            this.fg_AlphaRanges.Rows[mouseRow].Style = this.csSelected;
+            this.tb_AlphaRangeValue.Text = this.currentRefRngAlpha.ar_value;
+            this.tb_AlphaRangeValue.Enabled = false;
+            this.cb_AlphaFlag.SelectedItem = this.currentRefRngAlpha.ar_flag;
+            this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "");
+            this.gb_RefRange.Visible = false;
+            this.btn_AlphaSaveUpdate.Text = "Update";
+            this.btn_AlphaRangeRemove.Visible = true;
+            this.gb_AlphaRange.Visible = true;
+        }
+        private void btn_AlphaSaveUpdate_Click(object sender, EventArgs e)
+        {
+
+            if (this.tb_AlphaRangeValue.Text == string.Empty)
+            {
+                this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "You must enter a value");
+                return;
+            }
+            if (this.cb_AlphaFlag.SelectedIndex == -1)
+            {
+                this.errResultTab.SetError((Control)this.cb_AlphaFlag, "You must select a flag");
+                return;
+            }
+            if (this.currentRefRngAlpha == null)
+            {
+                // A value can have only one range.
+                for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
+                {
+                    if ((string)this.fg_AlphaRanges.Rows[index]["value"] == this.tb_AlphaRangeValue.Text)
+                    {
+                        this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "This value already has a range");
+                        return;
+                    }
+                }
+                // ar_rsid -1 marks a range that is not stored yet; Save sets the result's id.
+                this.addAR(new xRefRngAlpha { ar_rsid = -1, ar_value = this.tb_AlphaRangeValue.Text, ar_flag = (string)this.cb_AlphaFlag.SelectedItem });
+            }
+            else
+            {
+                this.currentRefRngAlpha.ar_flag = (string)this.cb_AlphaFlag.SelectedItem;
+                int index = this.fg_AlphaRanges.FindRow((object)this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
+                if (index > 0)
+                    this.fg_AlphaRanges.Rows[index]["flag"] = (object)this.currentRefRngAlpha.ar_flag;
+            }
+            // As with the numeric ranges, the change reaches the database through Save.
+            this.ResultHasChange = true;
+            this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "");
+            this.errResultTab.SetError((Control)this.cb_AlphaFlag, "");
+            this.resetARSelect();
+            this.fg_AlphaRanges.AutoSizeCols();
+            this.gb_AlphaRange.Visible = false;
+        }
+        /// <summary>
+        /// Removes the selected range from the grid, and from the database at once when it is
+        /// stored (ar_rsid above 0).
+        /// </summary>
+        private void btn_AlphaRangeRemove_Click(object sender, EventArgs e)
+        {
+
+            if (this.currentRefRngAlpha == null)
+                return;
+            xRefRngAlpha removed = this.currentRefRngAlpha;
+            this.resetARSelect();
+            if (removed.ar_rsid > 0)
+                Common.m_db.DeleteRefRngAlpha(removed);
+            List<xRefRngAlpha> ranges = new List<xRefRngAlpha>();
+            for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
+            {
+                if (this.fg_AlphaRanges.Rows[index]["object"] != removed)
+                    ranges.Add((xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"]);
+            }
+            this.initRefRngAlphaFG();
+            foreach (xRefRngAlpha ar in ranges)
+                this.addAR(ar);
+            this.fg_AlphaRanges.AutoSizeCols();
+            this.gb_AlphaRange.Visible = false;
+        }
+        private void btn_AlphaCancel_Click(object sender, EventArgs e)
+        {
+
+            this.resetARSelect();
+            this.gb_AlphaRange.Visible = false;
         }
         #endregion
 

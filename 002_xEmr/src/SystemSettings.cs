@@ -1,12 +1,98 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
 
 namespace xEmr
 {
     public partial class SystemSettings : UserControl, IControlInit
     {
-        
+        // One selected / not selected style pair, shared by the test, result and range grids.
+        CellStyle csSelected;
+        CellStyle csNotSelected;
+        TabPage currentTabPage;
+        // The instruments (device type 1) that the instrument code grids list, one row each.
+        List<xEngine.Framework.xdevices> instrumentList;
+        List<xEngine.Framework.xSysTests> testList;
+        List<xEngine.Framework.xSysResults> resultList;
+        xEngine.Framework.xSysTests currentlySelectedTest;
+        xEngine.Framework.xSysResults currentResult;
+        xEngine.Framework.xRefRngNum currentRefRngNum;
+        xEngine.Framework.xRefRngAlpha currentRefRngAlpha;
+        // The instrument shown on the Instrument Configuration tab and its stored parameters.
+        xEngine.Framework.xdevices currentInstrument;
+        xEngine.Framework.xParamDictionary instrumentParams;
+        // The sample id the Orders tab showed when it was filled; see btn_OrdersSave_Click.
+        string shownSampleId;
+
+        bool generalHasChange;
+        bool ordersHasChange;
+        bool TestHasChange;
+        bool ResultHasChange;
+        bool InstrumentParamsHasChanged;
+        bool AutoAcceptHasChanged;
+        bool EMRResultsHasChanged;
+
+        public SystemSettings()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// MainScreen calls this once the screen is added. The first tab gets no Selected event,
+        /// so its content and currentTabPage are set here.
+        /// </summary>
+        public void InitControl()
+        {
+            csSelected = fg_Tests.Styles.Add("Selected");
+            csSelected.BackColor = Color.Blue;
+            csSelected.ForeColor = Color.White;
+            csSelected.Font = new Font(Font, FontStyle.Bold);
+
+            csNotSelected = fg_Tests.Styles.Add("NotSelected");
+            csNotSelected.BackColor = Color.White;
+            csNotSelected.ForeColor = Color.Black;
+            csNotSelected.Font = new Font(Font, FontStyle.Regular);
+
+            instrumentList = Common.m_db.ReadDevices(1);
+
+            // SetupResultDetails sets SelectedValue to rs_type and the save stores SelectedIndex,
+            // so each item's value is its index. The list is bound here, once the screen sits on
+            // its form, because binding needs the form's BindingContext.
+            cb_ResultType.DisplayMember = "Key";
+            cb_ResultType.ValueMember = "Value";
+            cb_ResultType.DataSource = new List<KeyValuePair<string, int>>
+            {
+                new KeyValuePair<string, int>("Numeric", 0),
+                new KeyValuePair<string, int>("Alpha", 1)
+            };
+            cb_ResultType.SelectedIndex = -1;
+
+            initGeneral();
+            currentTabPage = tab_General;
+        }
+
+        /// <summary>
+        /// The menu calls this before it leaves the screen. Leaving is treated like leaving the
+        /// current tab: with unsaved changes the user is asked first. Returns true when the user
+        /// chose to keep the unsaved changes.
+        /// </summary>
+        public bool isDirty()
+        {
+            TabControlCancelEventArgs e = new TabControlCancelEventArgs(currentTabPage, tab_SystemSettings.TabPages.IndexOf(currentTabPage), false, TabControlAction.Deselecting);
+            tab_SystemSettings_Selecting(this, e);
+            return e.Cancel;
+        }
+
+        /// <summary>
+        /// Sets the value in Common.m_params only; the caller then stores the whole set at once.
+        /// </summary>
+        private void AddUpdateParam(string key, string value)
+        {
+            Common.m_params[key] = value;
+        }
+
         private void initEmrResults()
         {
             tb_SendingApp.Text = Common.m_params.ParamString("sending_app", "xEmr");
@@ -616,10 +702,13 @@ namespace xEmr
             tb_Hostitc.Text = res_.rs_hostirc;
             tb_HostOrder.Text = res_.rs_hostorder.ToString();
             // The index is cleared first, so a type value with no matching item leaves the combo
-            // empty instead of keeping the previous selection.
+            // empty instead of keeping the previous selection. The type is read before that:
+            // under Mono, clearing the bound combo from "Alpha" passes through "Numeric", whose
+            // handler sets currentResult.rs_type to 0.
+            int type = res_.rs_type;
             cb_ResultType.SelectedIndex = -1;
 
-            cb_ResultType.SelectedValue = res_.rs_type;
+            cb_ResultType.SelectedValue = type;
 
             if (res_.rs_id < 1)
                 btn_Save_Update.Text = "Save";
