@@ -80,7 +80,10 @@ namespace xEmr
         }
 
         private static void Exit_Click(object sender, EventArgs e)
-        {}
+        {
+            DisposeProcessIcon();
+            Environment.Exit(0);
+        }
 
         static void Orders_Click(object sender, EventArgs e)
         {

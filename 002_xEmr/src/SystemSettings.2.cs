@@ -267,6 +267,9 @@ namespace xEmr
                     // The result is inserted first because its new id is needed as the foreign key
                     // for each range inserted below.
                     int rsID = Common.m_db.InsertSysResult(result3);
+                    // The grid row keeps this record, so it takes the new id; selecting the row
+                    // then reads its ranges and a later save updates it.
+                    result3.rs_id = rsID;
                     // Index 0 of the type combo is the numeric type. Any other type saves the
                     // alpha ranges instead.
                     if (this.cb_ResultType.SelectedIndex == 0)

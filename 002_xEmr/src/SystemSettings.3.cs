@@ -292,7 +292,11 @@ namespace xEmr
         /// </summary>
         private bool okToChangeMessage()
         {
-            if (MessageBox.Show("You have not saved your changes, Exit without saving changes?", "WARNING", MessageBoxButtons.YesNo) != DialogResult.No)
+            DialogResult answer = MessageBox.Show("You have not saved your changes, Exit without saving changes?", "WARNING", MessageBoxButtons.YesNo);
+            // Under Mono the tab headers are repainted while the box is up as if the switch had
+            // gone ahead; they are painted again once the answer is known.
+            tab_SystemSettings.Invalidate();
+            if (answer != DialogResult.No)
                 return true;
             else
                 return false;

@@ -9,7 +9,7 @@ namespace xEmr
     /// The General, Orders, Auto Accept and Instrument Configuration tabs. Each shows the settings
     /// the program reads, marks its change flag on edit and stores them with its Save button: the
     /// first three under "EmrDesktopUI" as the EMR Results tab does, the instrument's under its
-    /// device_name. A tab is filled again on Enter unless it holds unsaved changes.
+    /// device_name. A tab is filled when it is entered from another tab.
     /// </summary>
     public partial class SystemSettings : UserControl, IControlInit
     {
@@ -53,8 +53,9 @@ namespace xEmr
         #region General
         private void tab_General_Enter(object sender, EventArgs e)
         {
-            if (!generalHasChange)
-                initGeneral();
+            if (!isNewTab(tab_General))
+                return;
+            initGeneral();
             currentTabPage = tab_General;
         }
 
@@ -115,8 +116,9 @@ namespace xEmr
         #region Orders
         private void tab_Orders_Enter(object sender, EventArgs e)
         {
-            if (!ordersHasChange)
-                initOrders();
+            if (!isNewTab(tab_Orders))
+                return;
+            initOrders();
             currentTabPage = tab_Orders;
         }
 
@@ -164,8 +166,9 @@ namespace xEmr
         #region Auto Accept
         private void tab_AutoAccept_Enter(object sender, EventArgs e)
         {
-            if (!AutoAcceptHasChanged)
-                initAutoAccept();
+            if (!isNewTab(tab_AutoAccept))
+                return;
+            initAutoAccept();
             currentTabPage = tab_AutoAccept;
         }
 
@@ -208,8 +211,9 @@ namespace xEmr
         #region Instrument Configuration
         private void tab_InstrumentConfiguration_Enter(object sender, EventArgs e)
         {
-            if (!InstrumentParamsHasChanged)
-                initInstruments();
+            if (!isNewTab(tab_InstrumentConfiguration))
+                return;
+            initInstruments();
             currentTabPage = tab_InstrumentConfiguration;
         }
 

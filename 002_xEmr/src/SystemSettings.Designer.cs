@@ -881,6 +881,9 @@ namespace xEmr
             // 
             // addRemoveItems
             // 
+            this.addRemoveItems.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.addRemoveItems.Location = new System.Drawing.Point(6, 232);
             this.addRemoveItems.Name = "addRemoveItems";
             this.addRemoveItems.Size = new System.Drawing.Size(614, 292);
@@ -1602,7 +1605,7 @@ namespace xEmr
             this.gb_EmrHeader.Controls.Add(this.rb_Test);
             this.gb_EmrHeader.Location = new System.Drawing.Point(10, 10);
             this.gb_EmrHeader.Name = "gb_EmrHeader";
-            this.gb_EmrHeader.Size = new System.Drawing.Size(350, 190);
+            this.gb_EmrHeader.Size = new System.Drawing.Size(350, 160);
             this.gb_EmrHeader.TabIndex = 0;
             this.gb_EmrHeader.TabStop = false;
             this.gb_EmrHeader.Text = "Message Header";

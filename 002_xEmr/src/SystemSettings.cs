@@ -12,6 +12,8 @@ namespace xEmr
         CellStyle csSelected;
         CellStyle csNotSelected;
         TabPage currentTabPage;
+        // The tab page whose content was filled last; see isNewTab.
+        TabPage loadedTabPage;
         // The instruments (device type 1) that the instrument code grids list, one row each.
         List<xEngine.Framework.xdevices> instrumentList;
         List<xEngine.Framework.xSysTests> testList;
@@ -70,6 +72,7 @@ namespace xEmr
             cb_ResultType.SelectedIndex = -1;
 
             initGeneral();
+            loadedTabPage = tab_General;
             currentTabPage = tab_General;
         }
 
@@ -83,6 +86,19 @@ namespace xEmr
             TabControlCancelEventArgs e = new TabControlCancelEventArgs(currentTabPage, tab_SystemSettings.TabPages.IndexOf(currentTabPage), false, TabControlAction.Deselecting);
             tab_SystemSettings_Selecting(this, e);
             return e.Cancel;
+        }
+
+        /// <summary>
+        /// True when page is entered from another tab. Mono raises a tab page's Enter again on
+        /// each focus move inside the page, which would fill it again over the user's edits, so
+        /// the Enter handlers fill their page only when this is true.
+        /// </summary>
+        private bool isNewTab(TabPage page)
+        {
+            if (loadedTabPage == page)
+                return false;
+            loadedTabPage = page;
+            return true;
         }
 
         /// <summary>
@@ -169,12 +185,16 @@ namespace xEmr
 
         private void tab_EmrResults_Enter(object sender, EventArgs e)
         {
+            if (!isNewTab(tab_EmrResults))
+                return;
             initEmrResults();
             currentTabPage = tab_EmrResults;
         }
 
         private void tab_TestConfiguration_Enter(object sender, EventArgs e)
         {      
+            if (!isNewTab(tab_TestConfiguration))
+                return;
             initTests();
             resultList = Common.m_db.ReadSysResults();
             lbl_FeedBack.Visible = false;
@@ -561,6 +581,8 @@ namespace xEmr
 
         private void tab_ResultConfiguration_Enter(object sender, EventArgs e)
         {
+            if (!isNewTab(tab_ResultConfiguration))
+                return;
             lbl_FeedBack.Visible = false;
             initResults();
             clearResult();

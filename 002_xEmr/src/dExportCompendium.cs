@@ -30,7 +30,7 @@ namespace xEmr.Model
             try
             {
                 int tests = Export(dlg.FileName);
-                lbl_Status.Text = tests + " tests written to " + dlg.FileName;
+                lbl_Status.Text = "Tests written: " + tests + ", to " + dlg.FileName;
             }
             catch (Exception ex)
             {
