@@ -881,12 +881,9 @@ namespace xEmr
             // 
             // addRemoveItems
             // 
-            this.addRemoveItems.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-            | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
             this.addRemoveItems.Location = new System.Drawing.Point(6, 232);
             this.addRemoveItems.Name = "addRemoveItems";
-            this.addRemoveItems.Size = new System.Drawing.Size(614, 292);
+            this.addRemoveItems.Size = new System.Drawing.Size(720, 320);
             this.addRemoveItems.TabIndex = 10;
             this.addRemoveItems.Visible = false;
             // 
