@@ -18,7 +18,7 @@ namespace xEngine.Framework
             m_thread = new Thread(() =>
             {
                 try { proc(m_exit); }
-                catch (Exception ex) { Console.Error.WriteLine("Thread '" + m_thread.Name + "' failed: " + ex); }
+                catch (Exception ex) when (!(ex is ThreadAbortException)) { Console.Error.WriteLine("Thread '" + m_thread.Name + "' failed: " + ex); }
             });
             m_thread.IsBackground = true;
             m_thread.Name = name ?? proc.Method.Name;
