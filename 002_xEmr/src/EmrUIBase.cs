@@ -138,9 +138,10 @@ namespace xEmr
                 Common.m_log.Info("xEmr Product Type = xEmrPlus");
                 string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TorsaLor", "xEmr", "xEmrPlus.jpg");
                 Common.m_log.Info("Header path: " + path);
-                // In the Plus model, the header image is loaded without an existence check, unlike
-                // the other model. A missing file throws out of the constructor.
-                Common.LogOnHeader = Image.FromFile(path);
+                if (File.Exists(path))
+                {
+                    Common.LogOnHeader = Image.FromFile(path);
+                }
                 Common.ModelName = "xEmrPlus";
             }
             else

@@ -139,11 +139,18 @@ namespace xEmr.Tests
             Assert.Null(Common.m_loggedInUser);
         }
 
-        /// <summary>The whole start: the login shows once, and Exit to Windows ends the program.</summary>
+        /// <summary>The whole start, of the Plus model with no header image on the machine: the login shows once, and Exit to Windows ends the program.</summary>
         [Fact]
         public void ExitToWindowsEndsTheProgram()
         {
             string dir = TestEnv.NewDb();
+            using (var db = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(dir, "xEmr.db")))
+            {
+                db.Open();
+                var cmd = new Mono.Data.Sqlite.SqliteCommand("UPDATE Info SET info_value = @model WHERE info_key = 'xEmrModel'", db);
+                cmd.Parameters.AddWithValue("@model", "xEmrPlus");
+                cmd.ExecuteNonQuery();
+            }
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -185,6 +192,8 @@ namespace xEmr.Tests
                 new EmrUIBase(new[] { "/rmrdb=" + dir });
             }
             Common.processIcon = null;   // disposed by the program's end
+            Common.m_hasOrders = false;
+            Assert.Equal("xEmrPlus", Common.ModelName);
             Assert.Equal(1, shown);
         }
 
