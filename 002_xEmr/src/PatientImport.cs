@@ -92,7 +92,7 @@ namespace xEmr
                 // Disable import button to prevent a double import.
                 btn_Import.Enabled = false;
                 pb_import.Minimum = 0;
-                pb_import.Maximum = lines.Length;
+                pb_import.Maximum = lines.Length - 1;
                 pb_import.Value = 0;
                 pb_import.Visible = true;
 

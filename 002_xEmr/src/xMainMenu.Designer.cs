@@ -38,9 +38,9 @@ namespace xEmr
             // 
             // btn_Dashboard
             // 
-            this.btn_Dashboard.Location = new System.Drawing.Point(10, 40);
+            this.btn_Dashboard.Location = new System.Drawing.Point(5, 40);
             this.btn_Dashboard.Name = "btn_Dashboard";
-            this.btn_Dashboard.Size = new System.Drawing.Size(130, 30);
+            this.btn_Dashboard.Size = new System.Drawing.Size(76, 40);
             this.btn_Dashboard.TabIndex = 0;
             this.btn_Dashboard.Tag = "Dashboard";
             this.btn_Dashboard.Text = "Dashboard";
@@ -49,9 +49,9 @@ namespace xEmr
             // 
             // btn_ResultLog
             // 
-            this.btn_ResultLog.Location = new System.Drawing.Point(10, 80);
+            this.btn_ResultLog.Location = new System.Drawing.Point(5, 90);
             this.btn_ResultLog.Name = "btn_ResultLog";
-            this.btn_ResultLog.Size = new System.Drawing.Size(130, 30);
+            this.btn_ResultLog.Size = new System.Drawing.Size(76, 40);
             this.btn_ResultLog.TabIndex = 1;
             this.btn_ResultLog.Tag = "ResultLog";
             this.btn_ResultLog.Text = "Result Log";
@@ -60,9 +60,9 @@ namespace xEmr
             // 
             // btn_PatientImport
             // 
-            this.btn_PatientImport.Location = new System.Drawing.Point(10, 120);
+            this.btn_PatientImport.Location = new System.Drawing.Point(5, 140);
             this.btn_PatientImport.Name = "btn_PatientImport";
-            this.btn_PatientImport.Size = new System.Drawing.Size(130, 30);
+            this.btn_PatientImport.Size = new System.Drawing.Size(76, 40);
             this.btn_PatientImport.TabIndex = 2;
             this.btn_PatientImport.Tag = "PatientImport";
             this.btn_PatientImport.Text = "Patient Import";
@@ -71,9 +71,9 @@ namespace xEmr
             // 
             // btn_Physicians
             // 
-            this.btn_Physicians.Location = new System.Drawing.Point(10, 160);
+            this.btn_Physicians.Location = new System.Drawing.Point(5, 190);
             this.btn_Physicians.Name = "btn_Physicians";
-            this.btn_Physicians.Size = new System.Drawing.Size(130, 30);
+            this.btn_Physicians.Size = new System.Drawing.Size(76, 40);
             this.btn_Physicians.TabIndex = 3;
             this.btn_Physicians.Tag = "Physicians";
             this.btn_Physicians.Text = "Physicians";
@@ -82,9 +82,9 @@ namespace xEmr
             // 
             // btn_SystemSettings
             // 
-            this.btn_SystemSettings.Location = new System.Drawing.Point(10, 200);
+            this.btn_SystemSettings.Location = new System.Drawing.Point(5, 240);
             this.btn_SystemSettings.Name = "btn_SystemSettings";
-            this.btn_SystemSettings.Size = new System.Drawing.Size(130, 30);
+            this.btn_SystemSettings.Size = new System.Drawing.Size(76, 40);
             this.btn_SystemSettings.TabIndex = 4;
             this.btn_SystemSettings.Tag = "SystemSettings";
             this.btn_SystemSettings.Text = "System Settings";
@@ -94,9 +94,9 @@ namespace xEmr
             // btn_LogOut
             // 
             this.btn_LogOut.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btn_LogOut.Location = new System.Drawing.Point(10, 680);
+            this.btn_LogOut.Location = new System.Drawing.Point(5, 680);
             this.btn_LogOut.Name = "btn_LogOut";
-            this.btn_LogOut.Size = new System.Drawing.Size(130, 30);
+            this.btn_LogOut.Size = new System.Drawing.Size(76, 30);
             this.btn_LogOut.TabIndex = 5;
             this.btn_LogOut.Text = "Log Out";
             this.btn_LogOut.UseVisualStyleBackColor = true;
@@ -114,7 +114,7 @@ namespace xEmr
             this.Controls.Add(this.btn_ResultLog);
             this.Controls.Add(this.btn_Dashboard);
             this.Name = "xMainMenu";
-            this.Size = new System.Drawing.Size(150, 730);
+            this.Size = new System.Drawing.Size(86, 730);
             this.ResumeLayout(false);
 
         }

@@ -292,6 +292,7 @@ namespace xEmr.Tests
             var main = NewMainScreen(out xMainMenu menu);
             var import = (PatientImport)menu.getControl("PatientImport");
             main.addControl(import);
+            int importRight = 0;
             // The Browse button's file dialog is answered by typing the file name and clicking Open.
             ShowAndRun(main, "Open", () =>
             {
@@ -299,7 +300,9 @@ namespace xEmr.Tests
                 string[] combos = { "cb_MRN", "cb_FirstName", "cb_LastName", "cb_Initial", "cb_Sex", "cb_DOB" };
                 for (int i = 0; i < combos.Length; i++)
                     TestEnv.Find<ComboBox>(import, combos[i]).SelectedIndex = i + 1;
-                TestEnv.Find<Button>(import, "btn_Import").PerformClick();
+                Button btn = TestEnv.Find<Button>(import, "btn_Import");
+                importRight = main.RectangleToClient(btn.RectangleToScreen(btn.ClientRectangle)).Right;
+                btn.PerformClick();
                 var done = new Timer { Interval = 100 };
                 done.Tick += (s, e) => { if (TestEnv.Find<Label>(import, "lbl_ImportComplete").Visible) { done.Stop(); main.Close(); } };
                 done.Start();
@@ -312,6 +315,9 @@ namespace xEmr.Tests
             Assert.Equal(new DateTime(1970, 1, 2), ann.patient_dob);
             Assert.Null(Common.m_db.ReadPatient(""));
             Assert.Equal("Old", Common.m_db.ReadPatient("P200").patient_fname);
+            Assert.True(importRight <= menu.Left, "the Import button stands clear of the menu");
+            ProgressBar bar = TestEnv.Find<ProgressBar>(import, "pb_import");
+            Assert.Equal(bar.Maximum, bar.Value);
         }
 
         [Fact]
