@@ -53,6 +53,14 @@ namespace ageTextBox
 			return this.Text;
 		}
 
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			// Both flags are read from Text on every change, so text set by code or cut by Backspace counts too.
+			_decKeyPressed = this.Text.Any(char.IsDigit);
+			_ModifierKeyPressed = this.Text.Any(char.IsLetter);
+		}
+
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			int _selStart = this.SelectionStart;

@@ -18,7 +18,8 @@ namespace xEmr.Tests
                 var press = new KeyPressEventArgs(c);
                 OnKeyPress(press);
                 if (press.Handled) return false;
-                SelectedText = c.ToString();
+                if (c == '\b') Select(TextLength - 1, 1);
+                SelectedText = c == '\b' ? "" : c.ToString();
                 return true;
             }
         }
@@ -32,6 +33,27 @@ namespace xEmr.Tests
             Assert.True(box.Type('M', Keys.M));
             Assert.False(box.Type('D', Keys.D));
             Assert.Equal("3M", box.Text);
+        }
+
+        [Fact]
+        public void BackspaceOverUnitTakesAnotherUnit()
+        {
+            var box = new Box();
+            box.Type('2', Keys.D2); box.Type('Y', Keys.Y); box.Type('\b', Keys.Back);
+            Assert.True(box.Type('M', Keys.M));
+            Assert.Equal("2M", box.Text);
+        }
+
+        [Fact]
+        public void TextSetByCodeIsTypedInto()
+        {
+            var box = new Box { Text = "18Y" };
+            box.Type('\b', Keys.Back);
+            Assert.True(box.Type('D', Keys.D));
+            box.Text = string.Empty;
+            Assert.True(box.Type('5', Keys.D5));
+            Assert.True(box.Type('Y', Keys.Y));
+            Assert.Equal("5Y", box.Text);
         }
 
         [Fact]
