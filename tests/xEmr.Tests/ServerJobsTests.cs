@@ -409,6 +409,17 @@ namespace xEmr.Tests
         [Fact]
         public void AutoAcceptQueuesPassingRunForHostAndKeepsCriticalRun()
         {
+            xHL7CommonOrderSegment orc = AutoAcceptedMessage(new xphysicians { enabled = true, physician_code = "P1", physician_upin = "U1", physician_fname = "Ann", physician_lname = "Smith", physician_mname = "Mae" }).Header.Patients[0].ORC[0];
+            Assert.Equal("U1^Smith^Ann^M^U", Provider(orc.f12_OrderingProvider));
+            Assert.Equal("U1^Smith^Ann^M^U", Provider(orc.OBR[0].f16_OrderingProvider));
+        }
+
+        /// <summary>Id, family name, given name, initial and source table of an ordering provider.</summary>
+        static string Provider(xHL7PhysicianInfo d) { return string.Join("^", d.c01_ID, d.c02_LastName, d.c03_FirstName, d.c04_Initial, d.c08_SourceTable); }
+
+        /// <summary>Auto Accept over a passing and a critical run, with this default physician (null: none); returns the message queued for the host.</summary>
+        xHL7Storage AutoAcceptedMessage(xphysicians defaultPhysician)
+        {
             StartInQue();
             DeviceInfo inst = Device("Inst1", kvDeviceType.Chemistry), host = Device("Host1", kvDeviceType.BidirectionalInterface);
             Engine e = LoginWithDevices(Guid.NewGuid(), inst, host);
@@ -424,9 +435,9 @@ namespace xEmr.Tests
             Common.m_db.InsertResult(passing);
             Common.m_db.InsertResult(critical);
 
-            int physician = Common.m_db.InsertPhysician(new xphysicians { enabled = true, physician_code = "P1", physician_upin = "U1", physician_fname = "Ann", physician_lname = "Smith" });
             Common.AddUpdateParam("auto_accept", "abnormal");
-            Common.AddUpdateParam("default_physician", physician.ToString());
+            if (defaultPhysician != null)
+                Common.AddUpdateParam("default_physician", Common.m_db.InsertPhysician(defaultPhysician).ToString());
             Common.m_loggedInUser = Common.m_db.ReadUsers("admin", "admin")[0];
 
             ThreadProcImpl accept = ThreadProcImpl.CreateThread(new AutoAccept(Common.m_log, 20, Common.m_params).callBack);
@@ -445,6 +456,7 @@ namespace xEmr.Tests
             Assert.True(hl7.Deserialize(new PacketBuffer(oru.BinaryBlob, false), true));
             Assert.Equal("ORU^R01", hl7.Header.f09_MessageType);
             Assert.Equal("MRN1", hl7.Header.Patients[0].f02_PatientIdExternal);
+            return hl7;
         }
 
         [Fact]
