@@ -105,7 +105,7 @@ namespace xEmr
             m__patient = patient_;
             m__order = order_;
             m__results = results_;
-            m_physician = physician_;
+            m_physician = physician_ ?? new xphysicians();
             m_tech = tech;
         }
 

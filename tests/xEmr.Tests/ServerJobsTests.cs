@@ -414,6 +414,14 @@ namespace xEmr.Tests
             Assert.Equal("U1^Smith^Ann^M^U", Provider(orc.OBR[0].f16_OrderingProvider));
         }
 
+        [Fact]
+        public void AutoAcceptWithoutDefaultPhysicianSendsEmptyOrderingProvider()
+        {
+            xHL7CommonOrderSegment orc = AutoAcceptedMessage(null).Header.Patients[0].ORC[0];
+            Assert.Equal("^^^^", Provider(orc.f12_OrderingProvider));
+            Assert.Equal("^^^^", Provider(orc.OBR[0].f16_OrderingProvider));
+        }
+
         /// <summary>Id, family name, given name, initial and source table of an ordering provider.</summary>
         static string Provider(xHL7PhysicianInfo d) { return string.Join("^", d.c01_ID, d.c02_LastName, d.c03_FirstName, d.c04_Initial, d.c08_SourceTable); }
 
