@@ -108,6 +108,9 @@ namespace xEmr
             
 
             Common.m_msgMutex.Value = null;
+            // The handle makes this thread, the UI thread, the one OnPacketSent posts the tray
+            // updates to; it exists before the server and the workers start.
+            CreateHandle();
 
             xParamDictionary param_dict = new xParamDictionary();
             param_dict.Add("port_number", Common.m_params.ParamString("port_number", "10001"));
@@ -406,24 +409,31 @@ namespace xEmr
                 if (device != null)
                 {
                     // The tray icon and balloon are UI objects, so they are updated through
-                    // InvokeIfRequired rather than on the socket thread.
+                    // InvokeIfRequired rather than on the socket thread. The update is posted, so
+                    // the socket thread never waits for the UI thread.
                     this.InvokeIfRequired((code) =>
                     {
                         Common.UpdateProcessIcon(device);
                         Common.SetBalloonTip(device.device_description, "Download Sent");
-                    });
+                    }, false);
                 }
-                Common.m_log.Debug4("Begin Read Output Log");
-                xoutlog log = xEmrConfigDb.Instance.ReadOutputLog(packetUid);
-
-                Common.m_log.Debug4("End Read Output Log");
-
-                if (log != null)
+                // The status report handler holds SyncRoot while it writes the row, and a report
+                // handled before this confirmation keeps its status: only a queued row becomes
+                // Processed.
+                lock (xClientDS.SyncRoot)
                 {
-                    log.log_status = (int)LogStatus.Processed;
-                    Common.m_log.Debug4("Begin Update Output Log");
-                    xEmrConfigDb.Instance.UpdateOutputLog(log);
-                    Common.m_log.Debug4("End Update Output Log");
+                    Common.m_log.Debug4("Begin Read Output Log");
+                    xoutlog log = xEmrConfigDb.Instance.ReadOutputLog(packetUid);
+
+                    Common.m_log.Debug4("End Read Output Log");
+
+                    if (log != null && log.log_status < (int)LogStatus.Processed)
+                    {
+                        log.log_status = (int)LogStatus.Processed;
+                        Common.m_log.Debug4("Begin Update Output Log");
+                        xEmrConfigDb.Instance.UpdateOutputLog(log);
+                        Common.m_log.Debug4("End Update Output Log");
+                    }
                 }
 
                 // The entry is removed from the disk-backed out queue only after the send is

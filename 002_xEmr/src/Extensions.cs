@@ -6,15 +6,16 @@ namespace xEmr
     public static class Extensions
     {
         /// <summary>
-        /// Runs the action on the control's UI thread. Invoke blocks until it has run, and a null
-        /// control is ignored.
+        /// Runs the action on the control's UI thread. Invoke blocks until it has run; with wait
+        /// false the action is only posted there (BeginInvoke). A null control is ignored.
         /// </summary>
-        public static void InvokeIfRequired<T>(this T c, Action<T> act) where T : Control
+        public static void InvokeIfRequired<T>(this T c, Action<T> act, bool wait = true) where T : Control
         {
             if (c == null) return;
             if (c.InvokeRequired)
             {
-                c.Invoke(new Action(() => act(c)));
+                if (wait) c.Invoke(new Action(() => act(c)));
+                else c.BeginInvoke(new Action(() => act(c)));
             }
             else
             {

@@ -17,6 +17,9 @@ namespace xEmr
             m_log = logger_;
             WaitTimeout = timeout_;
             m_params = params_;
+            // The handle belongs to the creating thread (EmrUIBase's, the UI thread), so the tray
+            // updates below are posted there from the worker.
+            CreateHandle();
         }
 
         public void callBack(System.Threading.ManualResetEvent exitEvent_)
@@ -401,7 +404,7 @@ namespace xEmr
                 {
                     Common.UpdateProcessIcon(sourceDevice);
                     Common.SetBalloonTip(sourceDevice.device_description, "New Order Received");
-                });
+                }, false);
         
                 foreach (var t in od.orderList)
                 {
@@ -449,7 +452,7 @@ namespace xEmr
             {
                 Common.UpdateProcessIcon(sourceDevice);
                 Common.SetBalloonTip(sourceDevice.device_description, "New Results Received");
-            });
+            }, false);
 
             return true;
         }

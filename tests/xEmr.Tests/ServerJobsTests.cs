@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using xEngine.Connector.ServerSocket;
 using xEngine.Framework;
 using Xunit;
@@ -291,6 +292,38 @@ namespace xEmr.Tests
             RegisterDevices(e, late);
             WaitFor(() => Common.m_db.CountResults(late.DeviceUid) == 1, "held result stored");
             Assert.True(xClientDS.m_wireMsgHoldingQue.isEmpty);
+        }
+
+        [Fact]
+        public void NewResultsRebuildTheTrayMenuOnTheThreadThatStartedTheInQueue()
+        {
+            StartInQue();   // on this thread, as EmrUIBase starts it on the UI thread
+            DeviceInfo inst = Device("Inst1", kvDeviceType.Chemistry);
+            Engine e = LoginWithDevices(Guid.NewGuid(), inst);
+            ContextMenuStrip before = Common.processIcon.ni.ContextMenuStrip;
+
+            e.Send(ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "95", "N")));
+            WaitFor(() => { Application.DoEvents(); return Common.processIcon.ni.ContextMenuStrip != before; }, "tray menu rebuilt");
+            Assert.False(Common.processIcon.ni.ContextMenuStrip.InvokeRequired);
+        }
+
+        [Fact]
+        public void StatusReportHandledBeforeTheSendConfirmationKeepsItsStatus()
+        {
+            StartInQue();
+            DeviceInfo host = Device("Host1", kvDeviceType.BidirectionalInterface);
+            Engine e = LoginWithDevices(Guid.NewGuid(), host);
+            xwmResults msg = ResultsMsg(Guid.Empty, Guid.Empty, new byte[] { 1 });
+            msg.RecipientEntityUid = host.DeviceUid;
+            Common.QueWireMessage(msg, "test");
+            Common.m_msgMutex.Value = xClientDS.m_wireMsgOutQue.Peek();   // in flight, as the out-queue leaves it
+
+            e.Send(new xwmStatusReport { SourceDeviceUid = host.DeviceUid, RefMessageUid = msg.MessageUid, StatusCode = kvStatusCode.OK, StatusMessage = "OK" });
+            WaitFor(() => Common.m_db.ReadOutputLog(msg.MessageUid).log_status == 3, "status report handled");
+            m_ui.OnPacketSent(xClientDS.GetClientResourceByxEngine(e.Uid).ResourceUid, msg.MessageUid);
+
+            Assert.Equal(3, Common.m_db.ReadOutputLog(msg.MessageUid).log_status);
+            Assert.True(xClientDS.m_wireMsgOutQue.isEmpty);
         }
 
         [Fact]
