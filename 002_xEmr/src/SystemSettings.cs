@@ -397,6 +397,8 @@ namespace xEmr
             btn_TestSaveUpdate.Text = "Save";
 
             addRemoveItems.Visible = false;
+            // No result is chosen yet, so Save before Select Results asks for one.
+            addRemoveItems.initializeControl("Select Result", "Results for ");
 
             initFgITC();
 

@@ -159,6 +159,32 @@ namespace xEmr.Tests
             Assert.Equal("C1", Common.m_db.ReadITCByTcode("CHEM1", inst.device_id).itc_itc);
         }
 
+        /// <summary>On a fresh screen and after another test was opened: Save before Select Results asks for a result and stores nothing.</summary>
+        [Fact]
+        public void NewTestWithoutResultsIsRefused()
+        {
+            TestEnv.NewDb();
+            AddResult("GLU", "Glucose");
+            Common.m_db.InsertSysTest(new xSysTests { ts_code = "CHEM1", ts_name = "Chem Panel", ts_hostitc = "H-CHEM1" });
+            Common.m_db.InsertSysTestToResult(new xSysTestToResult { tr_tscode = "CHEM1", tr_rscode = "GLU" });
+            foreach (bool opened in new[] { false, true })
+            {
+                var ss = Open(out MainScreen main);
+                var asked = Run(main, "OK", () =>
+                {
+                    Select(ss, "tab_TestConfiguration");
+                    if (opened) ClickRow(ss, "fg_Tests", 1);
+                    Click(ss, "btn_NewTest");
+                    Set(ss, "tb_TestCode", "NORES");
+                    Set(ss, "tb_TestName", "No Results");
+                    Set(ss, "tb_TestHostITC", "H-NORES");
+                    Click(ss, "btn_TestSaveUpdate");
+                });
+                Assert.Single(asked);
+                Assert.Null(Common.m_db.ReadSysTest("NORES"));
+            }
+        }
+
         /// <summary>New result through the detail group; the range's ages are typed as the age boxes take them.</summary>
         static void NewResult(SystemSettings ss, string code, int type)
         {
