@@ -489,6 +489,18 @@ namespace xEmr
         private void btn_refrange_Click(object sender, EventArgs e)
         {
 
+            // Each limit box shows its crossed limit, or no error; a crossed range is not added.
+            string[] items = { "CritLow", "Low", "High", "CritHigh" };
+            TextBox[] boxes = { this.tb_CritLow, this.tb_low, this.tb_high, this.tb_CritHigh };
+            bool crossed = false;
+            for (int i = 0; i < items.Length; ++i)
+            {
+                string error;
+                crossed |= !this.compareRefRng(items[i], out error);
+                this.errResultTab.SetError((Control)boxes[i], error);
+            }
+            if (crossed)
+                return;
             // Any add or update of a range marks the result as changed, which allows Save to run.
             this.ResultHasChange = true;
             xRefRngNum tmp;

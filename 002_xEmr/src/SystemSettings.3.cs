@@ -21,25 +21,25 @@ namespace xEmr
             decimal dCrHigh = 0;
             error = "";
             // An empty box stays 0 here, but every comparison below also checks that box's text,
-            // so the 0 is never compared. A non-empty box that is not a decimal makes
-            // Convert.ToDecimal throw FormatException.
+            // so the 0 is never compared. A non-empty box that is not a decimal counts as 0 here;
+            // the range stores it empty, as Common.convertDecimal reads it.
             if (tb_CritLow.Text != string.Empty)
             {
-                dCrLow = Convert.ToDecimal(tb_CritLow.Text);
+                dCrLow = Common.convertDecimal(tb_CritLow.Text) ?? 0;
             }
             if (tb_low.Text != string.Empty)
             {
-                dLow = Convert.ToDecimal(tb_low.Text);
+                dLow = Common.convertDecimal(tb_low.Text) ?? 0;
             }
 
             if (tb_high.Text != string.Empty)
             {
-                dHigh = Convert.ToDecimal(tb_high.Text);
+                dHigh = Common.convertDecimal(tb_high.Text) ?? 0;
             }
 
             if (tb_CritHigh.Text != string.Empty)
             {
-                dCrHigh = Convert.ToDecimal(tb_CritHigh.Text);
+                dCrHigh = Common.convertDecimal(tb_CritHigh.Text) ?? 0;
             }
 
             switch (item)

@@ -231,6 +231,31 @@ namespace xEmr.Tests
             Assert.Equal("3M", shownAge);
         }
 
+        /// <summary>A limit that is not a number does not end the program.</summary>
+        [Fact]
+        public void CrossedRangeIsShownAndNotAdded()
+        {
+            TestEnv.NewDb();
+            var ss = Open(out MainScreen main);
+            string error = null;
+            int rows = -1;
+            var asked = Run(main, "OK", () =>
+            {
+                Select(ss, "tab_ResultConfiguration");
+                NewResult(ss, "NA", 0);
+                Click(ss, "btn_AddNewRange");
+                Set(ss, "tb_CritLow", "x");
+                Set(ss, "tb_low", "20");
+                Set(ss, "tb_high", "10");
+                Click(ss, "btn_refrange");
+                error = Error(ss, "errResultTab", "tb_low");
+                rows = TestEnv.Find<C1FlexGrid>(ss, "fg_RefRange").Rows.Count;
+            });
+            Assert.Empty(asked);
+            Assert.Equal("Low Range cannot be Greater Than or Equal to High", error);
+            Assert.Equal(1, rows);
+        }
+
         [Fact]
         public void StoredRangeIsRemoved()
         {
