@@ -79,7 +79,7 @@ namespace xEmr
         /// <summary>
         /// The menu calls this before it leaves the screen. Leaving is treated like leaving the
         /// current tab: with unsaved changes the user is asked first. Returns true when the user
-        /// chose to keep the unsaved changes.
+        /// chose to keep the unsaved changes; the menu then stays on this screen.
         /// </summary>
         public bool isDirty()
         {

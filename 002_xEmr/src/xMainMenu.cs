@@ -48,11 +48,14 @@ namespace xEmr
 
         /// <summary>
         /// Lets the current screen finish before it is left: Dashboard stops its refresh thread
-        /// and Physicians offers to save. The screen is left whatever it returns.
+        /// and Physicians offers to save. Returns true when the screen is to stay: System Settings
+        /// returns true for No. Physicians returns true once it tried to save; asked again, it
+        /// asks only when that save was refused, and Yes again (refused again) stays.
         /// </summary>
-        private void leaveCurrent()
+        private bool leaveCurrent()
         {
-            (owner.returnControl() as IControlInit)?.isDirty();
+            IControlInit screen = owner.returnControl() as IControlInit;
+            return screen != null && screen.isDirty() && (screen is SystemSettings || screen.isDirty());
         }
 
         /// <summary>
@@ -60,13 +63,13 @@ namespace xEmr
         /// </summary>
         private void btn_Screen_Click(object sender, EventArgs e)
         {
-            leaveCurrent();
+            if (leaveCurrent()) return;
             owner.addControl(getControl((string)((Control)sender).Tag));
         }
 
         private void btn_LogOut_Click(object sender, EventArgs e)
         {
-            leaveCurrent();
+            if (leaveCurrent()) return;
             menuevent?.Invoke(this, new MenuEventArges());
         }
     }

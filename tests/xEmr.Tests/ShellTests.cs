@@ -352,6 +352,47 @@ namespace xEmr.Tests
             Assert.Equal(new[] { "WARNING" }, asked);
         }
 
+        /// <summary>
+        /// System Settings: No keeps the screen and its edit. Physicians: a Yes whose save is
+        /// refused asks again, and Yes again stays; once the save goes through, Yes leaves.
+        /// </summary>
+        [Fact]
+        public void MenuStaysOnTheScreenWhenAsked()
+        {
+            TestEnv.NewDb();
+            var main = NewMainScreen(out xMainMenu menu);
+            var ss = (SystemSettings)menu.getControl("SystemSettings");
+            main.addControl(ss);
+            var asked = ShowAndRun(main, "No", () =>
+            {
+                TestEnv.Find<TextBox>(ss, "tb_ConnectionLimit").Text = "7";
+                TestEnv.Find<Button>(menu, "btn_Dashboard").PerformClick();
+                main.Close();
+            });
+            Assert.Equal(new[] { "WARNING" }, asked);
+            Assert.Same(ss, main.returnControl());
+            Assert.Equal("7", TestEnv.Find<TextBox>(ss, "tb_ConnectionLimit").Text);
+
+            main = NewMainScreen(out menu);
+            var phys = (Physicians)menu.getControl("Physicians");
+            main.addControl(phys);
+            bool stayed = false;
+            asked = ShowAndRun(main, "Yes", () =>
+            {
+                TestEnv.Find<Button>(phys, "btn_AddNew").PerformClick();
+                Type(TestEnv.Find<TextBox>(phys, "tb_code"), "DR1");
+                TestEnv.Find<Button>(menu, "btn_Dashboard").PerformClick();
+                stayed = main.returnControl() == phys;
+                Type(TestEnv.Find<TextBox>(phys, "tb_UPIN"), "U1");
+                TestEnv.Find<Button>(menu, "btn_Dashboard").PerformClick();
+                TestEnv.Find<Button>(menu, "btn_LogOut").PerformClick();
+            });
+            Assert.Equal(new[] { "WARNING", "WARNING", "WARNING" }, asked);
+            Assert.True(stayed);
+            Assert.IsType<Dashboard>(main.returnControl());
+            Assert.Equal("U1", Common.m_db.ReadPhysicians(false).Single().physician_upin);
+        }
+
         [Fact]
         public void TrayMenuListsDevicesAndOutputLogShowsOneKind()
         {
