@@ -576,6 +576,9 @@ namespace xEmr
         private void resetRRSelect()
         {
 
+            // A refused range's markers go with it, so the next range opens without them.
+            foreach (TextBox box in new[] { this.tb_CritLow, this.tb_low, this.tb_high, this.tb_CritHigh })
+                this.errResultTab.SetError((Control)box, "");
             if (this.currentRefRngNum == null)
                 return;
             // The normal style is restored on the selected range row before the selection is

@@ -231,13 +231,13 @@ namespace xEmr.Tests
             Assert.Equal("3M", shownAge);
         }
 
-        /// <summary>A limit that is not a number does not end the program.</summary>
+        /// <summary>A limit that is not a number does not end the program; a new range opens without the markers.</summary>
         [Fact]
         public void CrossedRangeIsShownAndNotAdded()
         {
             TestEnv.NewDb();
             var ss = Open(out MainScreen main);
-            string error = null;
+            string error = null, cleared = null;
             int rows = -1;
             var asked = Run(main, "OK", () =>
             {
@@ -250,10 +250,13 @@ namespace xEmr.Tests
                 Click(ss, "btn_refrange");
                 error = Error(ss, "errResultTab", "tb_low");
                 rows = TestEnv.Find<C1FlexGrid>(ss, "fg_RefRange").Rows.Count;
+                Click(ss, "btn_AddNewRange");
+                cleared = Error(ss, "errResultTab", "tb_low");
             });
             Assert.Empty(asked);
             Assert.Equal("Low Range cannot be Greater Than or Equal to High", error);
             Assert.Equal(1, rows);
+            Assert.Equal("", cleared);
         }
 
         [Fact]
