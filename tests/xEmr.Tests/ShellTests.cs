@@ -17,8 +17,8 @@ namespace xEmr.Tests
     public class ShellTests
     {
         /// <summary>
-        /// Runs act while a timer answers every form that opens meanwhile other than own (the
-        /// message boxes and the file dialog of the path): fill (if any) fills it in, then the
+        /// Runs act while a timer answers every modal form that opens meanwhile other than own (the
+        /// message boxes and the file dialog of the path; not a tray balloon): fill (if any) fills it in, then the
         /// button whose text is answer is clicked, or the form is closed. After 30 s own is closed,
         /// so a path that never ends fails instead of hanging (TimedOut tells). Returns the answered
         /// forms' captions.
@@ -34,7 +34,7 @@ namespace xEmr.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !keep.Contains(f) && f.Visible).ToList())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !keep.Contains(f) && f.Visible && f.Modal).ToList())
                     {
                         answered.Add(f.Text);
                         fill?.Invoke(f);
