@@ -19,7 +19,7 @@ namespace ageTextBox
 		{
 		}
 
-		[DefaultValue(HorizontalAlignment.Right)]
+		[DefaultValue(HorizontalAlignment.Left)]
 		public new HorizontalAlignment TextAlign { get => base.TextAlign; set => base.TextAlign = value; }
 
 		[DefaultValue(0)]
@@ -63,6 +63,7 @@ namespace ageTextBox
 
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
+			base.OnKeyDown(e);
 			int _selStart = this.SelectionStart;
 			int _txtLen = this.Text.Length;
 			switch (e.KeyCode)
@@ -116,9 +117,9 @@ namespace ageTextBox
 			int _textLeft = this.Text.Length;
 			// The uppercased character is cast straight to Keys, so '0' to '9' land on D0 to D9
 			// and a unit letter lands on the Keys member whose name is that letter, which IsLetter
-			// compares by name.
+			// compares by name. Only a digit character counts as a number: '`' also lands on NumPad0.
 			Keys EnteredKey = (Keys)System.Convert.ToInt32(System.Char.ToUpper(e.KeyChar));
-			if (IsNumber(EnteredKey))
+			if (char.IsDigit(e.KeyChar) && IsNumber(EnteredKey))
 			{
 				// Once a unit letter is present, further digits are blocked so nothing follows the
 				// unit.
@@ -155,6 +156,11 @@ namespace ageTextBox
 						e.Handled = true;
 					}
 				}
+			}
+			else if (!char.IsControl(e.KeyChar))
+			{
+				// Any other letter or symbol is refused; Backspace and the editing shortcuts pass.
+				e.Handled = true;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
@@ -30,6 +31,8 @@ namespace xEmr.Tests
             var box = new Box();
             Assert.False(box.Type('M', Keys.M));
             Assert.True(box.Type('3', Keys.D3));
+            Assert.False(box.Type('A', Keys.A));
+            Assert.False(box.Type('-', Keys.OemMinus));
             Assert.True(box.Type('M', Keys.M));
             Assert.False(box.Type('D', Keys.D));
             Assert.Equal("3M", box.Text);
@@ -54,6 +57,17 @@ namespace xEmr.Tests
             Assert.True(box.Type('5', Keys.D5));
             Assert.True(box.Type('Y', Keys.Y));
             Assert.Equal("5Y", box.Text);
+        }
+
+        /// <summary>The designer writes an alignment only when it differs from the declared default, which must be the real one.</summary>
+        [Fact]
+        public void RightAlignmentIsWrittenByTheDesigner()
+        {
+            var box = new Box();
+            PropertyDescriptor align = TypeDescriptor.GetProperties(box)["TextAlign"];
+            Assert.False(align.ShouldSerializeValue(box));
+            box.TextAlign = HorizontalAlignment.Right;
+            Assert.True(align.ShouldSerializeValue(box));
         }
 
         [Fact]
