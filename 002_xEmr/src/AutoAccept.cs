@@ -199,21 +199,20 @@ namespace xEmr
                             if (Common.m_params.ParamBool("auto_generate_sample", "false"))
                             {
                                 string generateSampleId = string.Empty;
-                                // The return value is ignored here, unlike the order-free path. A
-                                // failed call can leave the specimen ID empty, and each accepted
-                                // test gets its own call.
-                                Common.getAutoSampleId(out generateSampleId);
-
-                                matches[0].specimenID = generateSampleId;
+                                // As in the order-free path, a failed call keeps the analyzer's
+                                // specimen ID. Each accepted test gets its own call.
+                                if (Common.getAutoSampleId(out generateSampleId))
+                                    matches[0].specimenID = generateSampleId;
                             }
 
                             accepted.results.Add(matches[0]);
                         }
 
                 }
-                // A run goes forward only if at least one ordered test passed. Its result row is
-                // still deleted as a whole below, even when some of its tests were rejected.
-                if (accepted.results.Count > 0)
+                // A run goes forward only if every panel in it was accepted, as in the order-free
+                // path, because its result row is deleted as a whole below. Otherwise it stays for
+                // review.
+                if (accepted.results.Count > 0 && accepted.results.Count == wrr.results.Count)
                     acceptList.Add(accepted);
             }
 
@@ -335,7 +334,7 @@ namespace xEmr
                             {
                                 MessageUid = Guid.NewGuid(),
                                 SendingEntityUidType = kvKey.xEmrClient,
-                                SendingEntityUid = new Guid(ConfigDbBase<xEmrConfigDb>.Instance.Info.ParamString("EmrDesktopUI_Uid", "0")),
+                                SendingEntityUid = new Guid(ConfigDbBase<xEmrConfigDb>.Instance.Info.ParamString("EmrDesktopUI_Uid", Guid.Empty.ToString())),
                                 RecipientEntityUidType = kvKey.xEmrDevice,
                                 RecipientEntityUid = device.device_uid,
                                 SourceDeviceUid = Guid.Empty,

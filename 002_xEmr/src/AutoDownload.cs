@@ -105,7 +105,7 @@ namespace xEmr
             }
             catch (Exception e)
             {
-                Common.m_log.Debug("Exception: " + e.Message + "\n" + e.StackTrace);
+                Common.m_log.Error("Exception: " + e.Message + "\n" + e.StackTrace);
             }
         }
 
@@ -161,11 +161,13 @@ namespace xEmr
                 xAstmTestInfo Test = new xAstmTestInfo(Storage) { c04_TestCode = itc.itc_itc };
                 Order.f05_TestIds.Add(Test);
 
+                // An order without ORC segments holds its OBRs directly under the patient.
+                xHL7ObservationRequest obr = od.storage.Header.Patients[0].ORC.Count > 0 ? od.storage.Header.Patients[0].ORC[0].OBR[0] : od.storage.Header.Patients[0].OBR[0];
                 xAstmPhysicianInfo Ordering = new xAstmPhysicianInfo(Storage)
                 {
-                    c01_ID = od.storage.Header.Patients[0].ORC[0].OBR[0].f16_OrderingProvider.c01_ID,
-                    c02_LastName = od.storage.Header.Patients[0].ORC[0].OBR[0].f16_OrderingProvider.c02_LastName,
-                    c03_FirstName = od.storage.Header.Patients[0].ORC[0].OBR[0].f16_OrderingProvider.c03_FirstName
+                    c01_ID = obr.f16_OrderingProvider.c01_ID,
+                    c02_LastName = obr.f16_OrderingProvider.c02_LastName,
+                    c03_FirstName = obr.f16_OrderingProvider.c03_FirstName
                 };
                 Order.f17_OrderingPhysician.Add(Ordering);
 
@@ -189,7 +191,7 @@ namespace xEmr
             {
                 MessageUid = Guid.NewGuid(),
                 SendingEntityUidType = kvKey.xEmrClient,
-                SendingEntityUid = new Guid(Common.m_db.Info.ParamString("EmrDesktopUI_Uid", "0")),
+                SendingEntityUid = new Guid(Common.m_db.Info.ParamString("EmrDesktopUI_Uid", Guid.Empty.ToString())),
                 RecipientEntityUidType = kvKey.xEmrDevice,
                 RecipientEntityUid = instrument.device_uid,
                 SourceDeviceUid = Guid.Empty,

@@ -87,15 +87,15 @@ namespace xEmr
 
         static void Orders_Click(object sender, EventArgs e)
         {
-            dOutputLog form = new dOutputLog("Orders");
-            form.ShowDialog();
+            using (dOutputLog form = new dOutputLog("Orders"))
+                form.ShowDialog();
         }
 
         static void Results_Click(object sender, EventArgs e)
         {
 
-            dOutputLog form = new dOutputLog("Results");
-            form.ShowDialog();
+            using (dOutputLog form = new dOutputLog("Results"))
+                form.ShowDialog();
         }
 
         public static VarMutex<ResultsQueEntry> m_msgMutex = new VarMutex<ResultsQueEntry>();
@@ -285,10 +285,10 @@ namespace xEmr
                             }
                             else { if (!Decimal.TryParse(value.Substring(1), out dvalue)) { return rr; } }
                             break;
-                        // Any other text that does not parse leaves dvalue at 0, and the range
-                        // checks then run against 0.
+                        // Any other text that does not parse is not a number, so it gets no
+                        // range and no flag.
                         default:
-                            break;
+                            return rr;
                     }
                 }
                 var ranges = ConfigDbBase<xEmrConfigDb>.Instance.ReadRefRngNum(rsid);
@@ -306,10 +306,9 @@ namespace xEmr
                             vrange = ranges.Find(xr => xr.rr_agelow == null && xr.rr_agehigh == null);
                         }
                     }
-                    // This step runs even when the fallbacks above found a row, so any non-empty
-                    // list ends up using ranges[0]. The sex and age fallbacks therefore never
-                    // decide the outcome.
-                    if (ranges.Count > 0)
+                    // Only when the fallbacks above found no row does a non-empty list use
+                    // ranges[0].
+                    if (vrange == null && ranges.Count > 0)
                     {
                         vrange = ranges[0];
                     }

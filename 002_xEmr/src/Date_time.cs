@@ -51,7 +51,7 @@ namespace xEmr
                         DateTimeFormat.ShortTimePattern = "hh:mm tt";
                         break;
                     case "24 hour":
-                        DateTimeFormat.ShortTimePattern = "hh:mm";
+                        DateTimeFormat.ShortTimePattern = "HH:mm";
                         break;
                 }
                 m_TimeFormat = value;
@@ -59,13 +59,13 @@ namespace xEmr
         }
 
         /// <summary>
-        /// Built with the initial date pattern and "hh:mm". The setters change this shared
+        /// Built with the initial date pattern and "HH:mm" (24 hour). The setters change this shared
         /// instance, so later parses and formats follow the current style.
         /// </summary>
         private static DateTimeFormatInfo DateTimeFormat = new DateTimeFormatInfo()
         {
             ShortDatePattern = m_DateFormat,
-            ShortTimePattern = "hh:mm"
+            ShortTimePattern = "HH:mm"
         };
 
         /// <summary>
@@ -73,8 +73,9 @@ namespace xEmr
         /// </summary>
         public static string DateTimeToString(DateTime dt)
         {
-            // Goes through the shared format info, not through the current culture's patterns.
-            return Convert.ToDateTime(dt, DateTimeFormat).ToString();
+            // Goes through the shared format info, not through the current culture's patterns:
+            // the short date and short time patterns ("g").
+            return Convert.ToDateTime(dt, DateTimeFormat).ToString("g", DateTimeFormat);
         }
         
         /// <summary>
@@ -136,6 +137,11 @@ namespace xEmr
                 return false;
 
             if (sDate[0] == string.Empty || sDate[1] == string.Empty || sDate[2] == string.Empty)
+                return false;
+
+            // A day or month that is not a number, blank-filled included, is not a date.
+            int part;
+            if (!int.TryParse(sDate[0], out part) || !int.TryParse(sDate[1], out part))
                 return false;
 
             switch (DateTimeFormat.ShortDatePattern)
@@ -242,11 +248,11 @@ namespace xEmr
                 switch (DateTimeFormat.ShortDatePattern)
                 {
                     case "MM/dd/yyyy":
-                        if (sDate[0] == string.Empty)
+                        if (sDate[0].Trim() == string.Empty)
                             return "Month missing";
                         break;
                     case "dd/MM/yyyy":
-                        if (sDate[0] == string.Empty)
+                        if (sDate[0].Trim() == string.Empty)
                             return "Day missing";
                         break;
                 }
@@ -256,7 +262,7 @@ namespace xEmr
             switch (DateTimeFormat.ShortDatePattern)
             {
                 case "MM/dd/yyyy":
-                    if (sDate[1] == string.Empty)
+                    if (sDate[1].Trim() == string.Empty)
                         return "Day missing";
                     if (Convert.ToInt32(sDate[0]) < 1 || Convert.ToInt32(sDate[0]) > 12)
                         return "Invalid Month";
@@ -264,7 +270,7 @@ namespace xEmr
                         return "Invalid Day";
                     break;
                 case "dd/MM/yyyy":
-                    if (sDate[1] == string.Empty)
+                    if (sDate[1].Trim() == string.Empty)
                         return "Month missing";
                     if (Convert.ToInt32(sDate[1]) < 1 || Convert.ToInt32(sDate[1]) > 12)
                         return "Invalid Month";
@@ -278,9 +284,9 @@ namespace xEmr
             DateTime theDate;
             DateTime minDate = DateTime.Now.AddYears(-120);
 
-            // TryParse here uses the current culture, not the shared DateTimeFormat used by
-            // CheckValidStrDate.
-            if (!DateTime.TryParse(mDate, out theDate))
+            // TryParse here uses the shared DateTimeFormat, as CheckValidStrDate does, so the day
+            // and month are read in the configured order.
+            if (!DateTime.TryParse(mDate, DateTimeFormat, DateTimeStyles.None, out theDate))
                 return "Invalid Date";
 
             if (!allowfuture && DateTime.Compare(theDate, theTime) > 0)

@@ -275,6 +275,15 @@ namespace xEmr
                 m_ThreadAutoAccept.WaitForExit(-1);
                 Common.m_log.Info("Auto Accept Thread Stopped");
             }
+
+            if (m_ThreadAutoDownload != null)
+            {
+                Common.m_log.Info("Stopping Auto Download Thread");
+                m_ThreadAutoDownload.Stop();
+                Common.m_log.Info("Waiting for Auto Download Thread to Stop");
+                m_ThreadAutoDownload.WaitForExit(-1);
+                Common.m_log.Info("Auto Download Thread Stopped");
+            }
         }
 
 
@@ -403,9 +412,9 @@ namespace xEmr
             if ((Common.m_msgMutex.Value != null) && (Common.m_msgMutex.Value.MessageUid == packetUid))
             {
                 xClientInfo client = xClientDS.GetClientInfoByResource(resourceUid);
-                // This assumes the sending resource is still a known client. If it closed before
-                // this callback, client is null here.
-                xdevices device = client.GetDevice(Common.m_msgMutex.Value.xwm.RecipientEntityUid);
+                // If the sending resource closed before this callback, client is null: the message
+                // went out, so only the tray update is skipped.
+                xdevices device = client == null ? null : client.GetDevice(Common.m_msgMutex.Value.xwm.RecipientEntityUid);
                 if (device != null)
                 {
                     // The tray icon and balloon are UI objects, so they are updated through

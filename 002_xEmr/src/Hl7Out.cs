@@ -204,7 +204,7 @@ namespace xEmr
                     }
                 };
 
-                if (m__order != null && m__order.storage.Header.Patients[0].ORC != null)
+                if (m__order != null && m__order.storage.Header.Patients[0].ORC.Count > 0)
                 {
                     orc.f02_PlacerOrderNumber = m__order.storage.Header.Patients[0].ORC[0].f02_PlacerOrderNumber;
                 }

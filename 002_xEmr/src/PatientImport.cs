@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
@@ -13,7 +14,8 @@ namespace xEmr
         private Dictionary<int, string> dHeader = null;
         private string[] lines = null;
         private ThreadProcImpl m_importThread = null;
-        private Queue<String> m_lines = new Queue<String>();
+        // Filled on the UI thread and emptied by the import worker, so it is a thread-safe queue.
+        private ConcurrentQueue<String> m_lines = new ConcurrentQueue<String>();
         private PatientImport frmRef = null;
         public PatientImport()
         {
@@ -104,7 +106,9 @@ namespace xEmr
                 lbl_ImportComplete.Visible = false;
                 
                 // The queue is filled before the worker is created, so the first pass already
-                // finds rows.
+                // finds rows. The worker of an earlier import is told to end first.
+                if (m_importThread != null)
+                    m_importThread.Stop();
                 m_importThread = ThreadProcImpl.CreateThread("import", importThread);
             }
         }
@@ -210,7 +214,7 @@ namespace xEmr
         private String getMRN(String[] line)
         {
             int selectedIndex = (int)cb_MRN.SelectedValue;
-            if(selectedIndex == -1)
+            if(selectedIndex == -1 || selectedIndex >= line.Length)
             {
                 return String.Empty;
             }
@@ -219,7 +223,7 @@ namespace xEmr
         private String getFirstName(String[] line)
         {
             int selectedIndex = (int)cb_FirstName.SelectedValue;
-            if (selectedIndex == -1)
+            if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
                 return String.Empty;
             }
@@ -228,7 +232,7 @@ namespace xEmr
         private String getLastName(String[] line)
         {
             int selectedIndex = (int)cb_LastName.SelectedValue;
-            if (selectedIndex == -1)
+            if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
                 return String.Empty;
             }
@@ -237,7 +241,7 @@ namespace xEmr
         private String getInitial(String[] line)
         {
             int selectedIndex = (int)cb_Initial.SelectedValue;
-            if (selectedIndex == -1)
+            if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
                 return String.Empty;
             }
@@ -251,7 +255,7 @@ namespace xEmr
         private String getSex(String[] line)
         {
             int selectedIndex = (int)cb_Sex.SelectedValue;
-            if (selectedIndex == -1)
+            if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
                 return String.Empty;
             }
@@ -271,9 +275,9 @@ namespace xEmr
         private DateTime getDOB(String[] line)
         {
             int selectedIndex = (int)cb_DOB.SelectedValue;
-            if (selectedIndex == -1)
+            if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
-                // DateTime.MinValue stands for an unmapped or unparsable DOB. TryParse below uses
+                // DateTime.MinValue stands for an unmapped, missing or unparsable DOB. TryParse below uses
                 // the current culture's date formats.
                 return DateTime.MinValue;
             }
@@ -295,9 +299,9 @@ namespace xEmr
             {
                 if (exitEvent_.WaitOne(100))
                     break;
-                if (m_lines.Count > 0)
+                String lineTmp;
+                if (m_lines.TryDequeue(out lineTmp))
                 {
-                    String lineTmp = m_lines.Dequeue();
 
                     String[] line = lineTmp.Split(',');
                     // insertPatient reads the combo boxes and the progress bar is a UI control, so

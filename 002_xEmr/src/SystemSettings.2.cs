@@ -226,14 +226,13 @@ namespace xEmr
                 flag = true;
             }
             int result1;
-            // Only a failed integer parse flags this field here.
-            if (!int.TryParse(this.tb_dp.Text, out result1))
+            if (!int.TryParse(this.tb_dp.Text, out result1) || result1 < 0 || result1 > 4)
             {
                 this.errResultTab.SetError((Control)this.tb_dp, "Decimal must be between 0 and 4");
                 flag = true;
             }
             int result2;
-            if (!int.TryParse(this.tb_HostOrder.Text, out result2))
+            if (!int.TryParse(this.tb_HostOrder.Text, out result2) || result2 < 0 || result2 > 999)
             {
                 this.errResultTab.SetError((Control)this.tb_HostOrder, "Host order must be between 0 and 999");
                 flag = true;

@@ -144,13 +144,14 @@ namespace xEmr
         #endregion
 		#region evt_Handlers
         /// <summary>
-        /// Lets through only top-row and numpad digits plus the listed editing keys. Every other
-        /// key, including the decimal point, minus and Delete, has SuppressKeyPress set, so the
-        /// KeyPress event never fires and no character is entered.
+        /// Lets through only top-row (without Shift, which gives their symbols) and numpad digits
+        /// plus the listed editing keys. Every other key, including the decimal point, minus and
+        /// Delete, has SuppressKeyPress set, so the KeyPress event never fires and no character is
+        /// entered.
         /// </summary>
         private void tb_IntegerOnly_KeyDown(object sender, KeyEventArgs e)
         {
-            if (!(e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9))
+            if (e.Shift || !(e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9))
                 if (!(e.KeyCode >= Keys.NumPad0 && e.KeyCode <= Keys.NumPad9))
                     switch (e.KeyCode)
                     {
@@ -304,9 +305,9 @@ namespace xEmr
         #endregion
         private void btn_Export_Click(object sender, EventArgs e)
         {
-            dExportCompendium d = new dExportCompendium();
             // Modal, so the settings screen waits until the export dialog closes.
-            d.ShowDialog();
+            using (dExportCompendium d = new dExportCompendium())
+                d.ShowDialog();
         }
 
         private void tab_General_Click(object sender, EventArgs e)

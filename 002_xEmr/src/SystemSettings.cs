@@ -387,7 +387,8 @@ namespace xEmr
             gb_NewTest.Visible = true;
 
             // A null currentlySelectedTest is what makes isTestValid check for duplicate codes and
-            // makes save take the insert path.
+            // makes save take the insert path. The highlight of its row goes with it.
+            resetTestsFG();
             currentlySelectedTest = null;
             tb_TestCode.Text = string.Empty;
             tb_TestName.Text = string.Empty;

@@ -44,6 +44,11 @@ namespace xEmr
                             continue;
                         }
                     }
+                    // Not ready yet: with other entries behind it, it goes to the back of the queue
+                    // (one move per pass), so an xEngine or device that never registers does not
+                    // hold up the others.
+                    if (xClientDS.m_wireMsgHoldingQue.Count > 1)
+                        xClientDS.m_wireMsgHoldingQue.Add(xClientDS.m_wireMsgHoldingQue.Next());
                 }
 
                 if (!xClientDS.m_wireMsgInQue.isEmpty)
@@ -62,7 +67,9 @@ namespace xEmr
             {
                 Common.m_log.Debug4("Starting to processing xwmResults");
                 xClientInfo thisClient = xClientDS.GetClientInfoByResource(client);
-                if (thisClient.GetDevice(xwm_.SourceDeviceUid) == null)
+                // A connection closed since the message came is held as an unregistered device is,
+                // for its xEngine's next login.
+                if (thisClient == null || thisClient.GetDevice(xwm_.SourceDeviceUid) == null)
                 {
                     xwmHoldingQue held = new xwmHoldingQue();
                     held.MessageUid = Guid.NewGuid();
@@ -92,6 +99,11 @@ namespace xEmr
             lock (xClientDS.SyncRoot)
             {
                 xClientInfo thisClient = xClientDS.GetClientInfoByResource(client);
+                if (thisClient == null)
+                {
+                    Common.m_log.Info("xEmr: Received Device Info for a non-existing resource: " + client.ToString());
+                    return;
+                }
                 processDeviceInfo(xwm_, thisClient);
             }
         }
@@ -120,7 +132,9 @@ namespace xEmr
             {
                 Common.m_log.Debug4("Starting to process xwmOrder");
                 xClientInfo thisClient = xClientDS.GetClientInfoByResource(client);
-                if (thisClient.GetDevice(xwm_.SourceDeviceUid) == null)
+                // A connection closed since the message came is held as an unregistered device is,
+                // for its xEngine's next login.
+                if (thisClient == null || thisClient.GetDevice(xwm_.SourceDeviceUid) == null)
                 {
                     xwmHoldingQue held = new xwmHoldingQue();
                     held.MessageUid = Guid.NewGuid();
@@ -142,6 +156,11 @@ namespace xEmr
             {
                 Common.m_log.Debug4("Starting to processing xwmStatusReport");
                 xClientInfo thisClient = xClientDS.GetClientInfoByResource(client);
+                if (thisClient == null)
+                {
+                    Common.m_log.Info("xEmr: Received Status Report for a non-existing resource: " + client.ToString());
+                    return;
+                }
                 processStatusReport(xwm_, thisClient);
                 Common.m_log.Debug4("Finished Processing xwmStatusReport");
             }
@@ -323,7 +342,7 @@ namespace xEmr
                 xwm.MessageUid = Guid.NewGuid();
                 xwm.SendingEntityUidType = (xEngine.Framework.kvKey)3;
                 xwm.SendingEntityUid = new Guid(xEngine.Framework.ConfigDbBase<
-                    xEngine.Framework.xEmrConfigDb>.Instance.Info.ParamString("EmrDesktopUI_Uid", null));
+                    xEngine.Framework.xEmrConfigDb>.Instance.Info.ParamString("EmrDesktopUI_Uid", Guid.Empty.ToString()));
                 xwm.RecipientEntityUidType = (xEngine.Framework.kvKey)2;
                 xwm.RecipientEntityUid = client_.xEngineUid;
                 xwm.RefMessageUid = gRef;

@@ -54,6 +54,7 @@ namespace xEmr.Tests
             while (!xClientDS.m_wireMsgInQue.isEmpty) xClientDS.m_wireMsgInQue.Next();
             Common.m_msgMutex.Value = null;
             Common.m_loggedInUser = null;
+            Common.m_hasOrders = false;
         }
 
         #region helpers
@@ -176,18 +177,22 @@ namespace xEmr.Tests
             return new DeviceInfo { DeviceUid = Guid.NewGuid(), DeviceName = name, DeviceDesc = name + " description", DeviceType = type };
         }
 
-        static byte[] AstmRun(string mrn, string specimen, string testCode, string resultCode, string value, string flag)
+        /// <summary>A run of one patient and specimen; each panel is four strings: test code, result code, value, flag.</summary>
+        static byte[] AstmRun(string mrn, string specimen, params string[] panels)
         {
             xAstmStorage s = new xAstmStorage();
             xAstmPatient p = new xAstmPatient(s) { f02_SequenceNr = 1, f03_PracticeId = mrn };
-            xAstmOrder o = new xAstmOrder(s) { f02_SequenceNr = 1, f03_SpecimenIds = new List<string> { specimen } };
-            o.f05_TestIds.Add(new xAstmTestInfo(s) { c04_TestCode = testCode });
-            xAstmResult r = new xAstmResult(s) { f05_Units = "mg/dL", f13_CompletedTimestamp = new DateTime(2024, 1, 5, 10, 30, 0) };
-            r.f03_TestIds.Add(new xAstmTestInfo(s) { c04_TestCode = resultCode });
-            r.f04_ResulValues.Add(value);
-            r.f07_ResultAbnormal.Add(flag);
-            o.Results.Add(r);
-            p.Orders.Add(o);
+            for (int i = 0; i < panels.Length; i += 4)
+            {
+                xAstmOrder o = new xAstmOrder(s) { f02_SequenceNr = i / 4 + 1, f03_SpecimenIds = new List<string> { specimen } };
+                o.f05_TestIds.Add(new xAstmTestInfo(s) { c04_TestCode = panels[i] });
+                xAstmResult r = new xAstmResult(s) { f05_Units = "mg/dL", f13_CompletedTimestamp = new DateTime(2024, 1, 5, 10, 30, 0) };
+                r.f03_TestIds.Add(new xAstmTestInfo(s) { c04_TestCode = panels[i + 1] });
+                r.f04_ResulValues.Add(panels[i + 2]);
+                r.f07_ResultAbnormal.Add(panels[i + 3]);
+                o.Results.Add(r);
+                p.Orders.Add(o);
+            }
             s.Header.Patients.Add(p);
             PacketBuffer pb = new PacketBuffer();
             s.Serialize(pb);
@@ -203,7 +208,8 @@ namespace xEmr.Tests
             };
         }
 
-        static xwmOrder HL7Order(string mrn, string sample, string hostTestCode)
+        /// <summary>An order of one test; without ORC its OBR stands directly under the patient.</summary>
+        static xwmOrder HL7Order(string mrn, string sample, string hostTestCode, bool withOrc = true)
         {
             xHL7Storage h = new xHL7Storage();
             h.Header.f09_MessageType = "ORM^O01";
@@ -217,8 +223,8 @@ namespace xEmr.Tests
             obr.f04_TestId.c01_TestId = hostTestCode;
             obr.f16_OrderingProvider.c01_ID = "DR1";
             obr.f16_OrderingProvider.c02_LastName = "Smith";
-            orc.OBR.Add(obr);
-            pat.ORC.Add(orc);
+            if (withOrc) { orc.OBR.Add(obr); pat.ORC.Add(orc); }
+            else pat.OBR.Add(obr);
             h.Header.Patients.Add(pat);
             PacketBuffer pb = new PacketBuffer();
             h.Serialize(pb);
@@ -285,13 +291,17 @@ namespace xEmr.Tests
             WaitFor(() => Common.m_db.CountResults(inst.DeviceUid) == 1, "result stored");
             Assert.Single(Common.m_db.ReadResults());
 
+            // Held first, for an xEngine that never logs in: it must not hold up the others.
+            xwmResults stray = ResultsMsg(Guid.NewGuid(), Guid.NewGuid(), new byte[] { 1 });
+            xClientDS.m_wireMsgHoldingQue.Add(new xwmHoldingQue { MessageUid = Guid.NewGuid(), xEngineUID = stray.SendingEntityUid, Timestamp = DateTime.Now, ContainerXwmType = stray.GetType().AssemblyQualifiedName, xwm = stray });
             e.Send(ResultsMsg(e.Uid, late.DeviceUid, AstmRun("MRN2", "S2", "GLUi", "GLUr", "96", "N")));
-            WaitFor(() => xClientDS.m_wireMsgHoldingQue.Count == 1, "result held");
+            WaitFor(() => xClientDS.m_wireMsgHoldingQue.Count == 2, "result held");
             Assert.Equal(0, Common.m_db.CountResults(late.DeviceUid));
 
             RegisterDevices(e, late);
             WaitFor(() => Common.m_db.CountResults(late.DeviceUid) == 1, "held result stored");
-            Assert.True(xClientDS.m_wireMsgHoldingQue.isEmpty);
+            Assert.Equal(stray.MessageUid, xClientDS.m_wireMsgHoldingQue.Peek().xwm.MessageUid);
+            Assert.Equal(1, xClientDS.m_wireMsgHoldingQue.Count);
         }
 
         [Fact]
@@ -324,6 +334,43 @@ namespace xEmr.Tests
 
             Assert.Equal(3, Common.m_db.ReadOutputLog(msg.MessageUid).log_status);
             Assert.True(xClientDS.m_wireMsgOutQue.isEmpty);
+        }
+
+        /// <summary>Messages queued for a connection that has closed since: device info and a status report are dropped, results and orders wait for their xEngine's login.</summary>
+        [Fact]
+        public void MessagesOfAClosedConnectionDoNotStopTheInQueue()
+        {
+            StartInQue();
+            Common.m_db.InsertSysTest(new xSysTests { ts_code = "GLU", ts_name = "Glucose", ts_hostitc = "GLU-H" });
+            DeviceInfo inst = Device("Inst1", kvDeviceType.Chemistry), his = Device("His1", kvDeviceType.Biopsy);
+            Engine e = LoginWithDevices(Guid.NewGuid(), inst, his);
+            xwmOrder order = HL7Order("MRN7", "S100", "GLU-H");
+            order.SendingEntityUid = e.Uid;
+            order.SourceDeviceUid = his.DeviceUid;
+
+            Guid closed = Guid.NewGuid();
+            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, new xwmDeviceInfo { Devices = new List<DeviceInfo> { inst } }));
+            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, new xwmStatusReport { SourceDeviceUid = inst.DeviceUid, RefMessageUid = Guid.NewGuid() }));
+            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "95", "N"))));
+            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, order));
+            WaitFor(() => Common.m_db.CountResults(inst.DeviceUid) == 1 && Common.m_db.ReadOrders().Count == 1, "results and order stored");
+        }
+
+        [Fact]
+        public void SendConfirmationAfterTheConnectionClosedFreesTheSlot()
+        {
+            StartInQue();
+            DeviceInfo host = Device("Host1", kvDeviceType.BidirectionalInterface);
+            LoginWithDevices(Guid.NewGuid(), host);
+            xwmResults msg = ResultsMsg(Guid.Empty, Guid.Empty, new byte[] { 1 });
+            msg.RecipientEntityUid = host.DeviceUid;
+            Common.QueWireMessage(msg, "test");
+            Common.m_msgMutex.Value = xClientDS.m_wireMsgOutQue.Peek();
+
+            m_ui.OnPacketSent(Guid.NewGuid(), msg.MessageUid);
+            Assert.Null(Common.m_msgMutex.Value);
+            Assert.True(xClientDS.m_wireMsgOutQue.isEmpty);
+            Assert.Equal((int)LogStatus.Processed, Common.m_db.ReadOutputLog(msg.MessageUid).log_status);
         }
 
         [Fact]
@@ -418,25 +465,40 @@ namespace xEmr.Tests
             Common.m_db.InsertOrReplaceParams(new xParamDictionary { { "can_download", "true" } }, dev.device_name);
             Common.m_db.InsertSysTest(new xSysTests { ts_code = "GLU", ts_name = "Glucose", ts_hostitc = "GLU-H" });
             Common.m_db.InsertOrUpdateITC(new xSysITC { itc_id = -1, itc_inst = dev.device_id, itc_itc = "GLUi", itc_tcode = "GLU" });
+            Common.m_db.Info.Remove("EmrDesktopUI_Uid");   // a database without the program's own id
 
-            xwmOrder hl7 = HL7Order("MRN7", "S100", "GLU-H");
-            hl7.MessageUid = Guid.NewGuid();
-            xorders order = new xorders { uid = Guid.NewGuid(), source_device_uid = Guid.NewGuid(), timestamp = DateTime.Now, blob = hl7.Serialize() };
-            Common.m_db.InsertOrder(order);
-            Common.m_db.InsertOrderData(new xOrderData { order_uid = order.uid, order_itc = "GLU", order_patientid = 1, order_sampleid = "S100", order_status = "O" });
+            // One order with an ORC segment, one with its OBR directly under the patient.
+            List<xorders> orders = new List<xorders>();
+            foreach (string sample in new[] { "S100", "S200" })
+            {
+                xwmOrder hl7 = HL7Order("MRN7", sample, "GLU-H", sample == "S100");
+                hl7.MessageUid = Guid.NewGuid();
+                xorders order = new xorders { uid = Guid.NewGuid(), source_device_uid = Guid.NewGuid(), timestamp = DateTime.Now, blob = hl7.Serialize() };
+                Common.m_db.InsertOrder(order);
+                Common.m_db.InsertOrderData(new xOrderData { order_uid = order.uid, order_itc = "GLU", order_patientid = 1, order_sampleid = sample, order_status = "O" });
+                orders.Add(order);
+            }
 
             StartOutQue();
             m_threads.Add(ThreadProcImpl.CreateThread(new AutoDownload(Common.m_log, 20, Common.m_params).callBack));
 
-            xwmOrder got = e.Receive<xwmOrder>();
-            Assert.Equal(inst.DeviceUid, got.RecipientEntityUid);
-            Assert.Equal(kvKey.xwmStorageAndOrderBlob1jd, got.BlobType);
-            xAstmStorage astm = new xAstmStorage();
-            Assert.True(astm.Deserialize(new PacketBuffer(got.BinaryBlob, false), true));
-            xAstmOrder sent = Assert.Single(astm.Header.Patients[0].Orders);
-            Assert.Equal("GLUi", sent.f05_TestIds[0].c04_TestCode);
-            Assert.Equal("S100", sent.f03_SpecimenIds[0]);
-            WaitFor(() => Common.m_db.ReadOrderData(order.uid)[0].order_status == "D", "order rows marked downloaded");
+            List<string> samples = new List<string>();
+            for (int i = 0; i < 2; i++)
+            {
+                xwmOrder got = e.Receive<xwmOrder>();
+                Assert.Equal(inst.DeviceUid, got.RecipientEntityUid);
+                Assert.Equal(Guid.Empty, got.SendingEntityUid);
+                Assert.Equal(kvKey.xwmStorageAndOrderBlob1jd, got.BlobType);
+                xAstmStorage astm = new xAstmStorage();
+                Assert.True(astm.Deserialize(new PacketBuffer(got.BinaryBlob, false), true));
+                xAstmOrder sent = Assert.Single(astm.Header.Patients[0].Orders);
+                Assert.Equal("GLUi", sent.f05_TestIds[0].c04_TestCode);
+                Assert.Equal("Smith", sent.f17_OrderingPhysician[0].c02_LastName);
+                samples.Add(sent.f03_SpecimenIds[0]);
+            }
+            samples.Sort();
+            Assert.Equal(new[] { "S100", "S200" }, samples);
+            WaitFor(() => orders.TrueForAll(o => Common.m_db.ReadOrderData(o.uid)[0].order_status == "D"), "order rows marked downloaded");
         }
 
         [Fact]
@@ -450,6 +512,7 @@ namespace xEmr.Tests
         [Fact]
         public void AutoAcceptWithoutDefaultPhysicianSendsEmptyOrderingProvider()
         {
+            Common.m_db.Info.Remove("EmrDesktopUI_Uid");   // a database without the program's own id
             xHL7CommonOrderSegment orc = AutoAcceptedMessage(null).Header.Patients[0].ORC[0];
             Assert.Equal("^^^^", Provider(orc.f12_OrderingProvider));
             Assert.Equal("^^^^", Provider(orc.OBR[0].f16_OrderingProvider));
@@ -500,14 +563,49 @@ namespace xEmr.Tests
             return hl7;
         }
 
+        /// <summary>With orders: a run accepted in full is sent and completes the order; a run with a panel that is not accepted stays whole for review.</summary>
+        [Fact]
+        public void AutoAcceptWithOrdersSendsOnlyRunsAcceptedInFull()
+        {
+            StartInQue();
+            DeviceInfo inst = Device("Inst1", kvDeviceType.Chemistry), host = Device("Host1", kvDeviceType.BidirectionalInterface);
+            Engine e = LoginWithDevices(Guid.NewGuid(), inst, host);
+            xdevices dev = Common.m_db.ReadDevice(inst.DeviceUid);
+            foreach (string code in new[] { "GLU", "NA" })
+            {
+                Common.m_db.InsertSysTest(new xSysTests { ts_code = code, ts_name = code, ts_hostitc = code + "-H" });
+                Common.m_db.InsertOrUpdateITC(new xSysITC { itc_id = -1, itc_inst = dev.device_id, itc_itc = code + "i", itc_tcode = code });
+                Common.m_db.InsertOrUpdateIRC(new xSysIRC { irc_id = -1, irc_inst = dev.device_id, irc_irc = code + "r", irc_rcode = code + "R" });
+                Common.m_db.InsertSysResult(new xSysResults { rs_code = code + "R", rs_name = code, rs_units = "mg/dL", rs_hostirc = code + "-R", rs_dp = 0, rs_type = 0 });
+            }
+            xorders order = new xorders { uid = Guid.NewGuid(), source_device_uid = Guid.NewGuid(), timestamp = DateTime.Now, blob = HL7Order("MRN1", "S1", "GLU-H").Serialize() };
+            Common.m_db.InsertOrder(order);
+            Common.m_db.InsertOrderData(new xOrderData { order_uid = order.uid, order_itc = "GLU", order_patientid = 1, order_sampleid = "S1", order_status = "O" });
+            // Both runs hold the ordered glucose; one also holds a critical sodium.
+            xresult partial = new xresult { uid = Guid.NewGuid(), source_device_uid = inst.DeviceUid, timestamp = DateTime.Now, blob = ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "95", "N", "NAi", "NAr", "190", "CH")).Serialize() };
+            xresult whole = new xresult { uid = Guid.NewGuid(), source_device_uid = inst.DeviceUid, timestamp = DateTime.Now, blob = ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "96", "N")).Serialize() };
+            Common.m_db.InsertResult(partial);
+            Common.m_db.InsertResult(whole);
+
+            Common.m_hasOrders = true;
+            Common.AddUpdateParam("auto_accept", "abnormal");
+            Common.AddUpdateParam("auto_match", "true");
+            Common.m_loggedInUser = Common.m_db.ReadUsers("admin", "admin")[0];
+            m_threads.Add(ThreadProcImpl.CreateThread(new AutoAccept(Common.m_log, 20, Common.m_params).callBack));
+            WaitFor(() => Common.m_db.ReadOrders().Count == 0, "order completed");
+
+            Assert.Equal(partial.uid, Assert.Single(Common.m_db.ReadResults()).uid);
+            Assert.Equal(1, xClientDS.m_wireMsgOutQue.Count);
+        }
+
         [Fact]
         public void RulesRefRangeAgeAndSampleId()
         {
             const int Year = 8760;
             int rs = Common.m_db.InsertSysResult(new xSysResults { rs_code = "GLUR", rs_name = "Glucose", rs_dp = 1, rs_type = 0 });
+            Common.m_db.InsertRefRngNum(new xRefRngNum { rr_rsid = rs, rr_sex = "F", rr_agelow = 18 * Year, rr_agehigh = 120 * Year, rr_low = 40, rr_high = 60 });
             Common.m_db.InsertRefRngNum(new xRefRngNum { rr_rsid = rs, rr_sex = "M", rr_agelow = 0, rr_agehigh = 18 * Year, rr_low = 10, rr_high = 20 });
             Common.m_db.InsertRefRngNum(new xRefRngNum { rr_rsid = rs, rr_sex = "M", rr_agelow = 18 * Year, rr_agehigh = 120 * Year, rr_low = 50, rr_high = 100, rr_criticallow = 20, rr_criticalhigh = 200 });
-            Common.m_db.InsertRefRngNum(new xRefRngNum { rr_rsid = rs, rr_sex = "F", rr_agelow = 18 * Year, rr_agehigh = 120 * Year, rr_low = 40, rr_high = 60 });
             DateTime now = new DateTime(2024, 6, 1), adult = now.AddYears(-40), child = now.AddYears(-10);
             Func<DateTime, string, string, string> flag = (dob, sex, v) => Common.calcRefRange(dob, now, sex, rs, v, 1).rflag;
 
@@ -520,6 +618,8 @@ namespace xEmr.Tests
             Assert.Equal("CH", flag(adult, "M", ">250"));
             Assert.Equal("H", flag(child, "M", "30"));     // the child's band
             Assert.Equal("H", flag(adult, "F", "70"));     // the women's band
+            Assert.Equal("H", flag(child, "F", "30"));     // no girls' band: the band of the child's age
+            Assert.Equal("", flag(adult, "M", "hemolyzed"));
 
             int alpha = Common.m_db.InsertSysResult(new xSysResults { rs_code = "HCG", rs_name = "hCG", rs_type = 1, rs_alpharangetext = "Negative" });
             Common.m_db.InsertOrUpdateRefRngAlpha(new xRefRngAlpha { ar_rsid = alpha, ar_value = "POS", ar_flag = "A" });

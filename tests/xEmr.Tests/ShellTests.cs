@@ -156,8 +156,6 @@ namespace xEmr.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Common.m_params["port_number"] = port.ToString();
-            // The program never stops its download worker; this keeps the one left behind asleep.
-            Common.m_params["download_waittime"] = "100000";
             Common.m_db.InsertOrReplaceParams(Common.m_params, Common.me);
 
             int shown = 0;
@@ -175,6 +173,7 @@ namespace xEmr.Tests
             };
             var hooked = new HashSet<Form>();
             var before = Application.OpenForms.Cast<Form>().ToList();
+            EmrUIBase program;
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
@@ -189,8 +188,11 @@ namespace xEmr.Tests
                         f.Close();
                 };
                 timer.Start();
-                new EmrUIBase(new[] { "/rmrdb=" + dir });
+                program = new EmrUIBase(new[] { "/rmrdb=" + dir });
             }
+            // Every worker it started has ended.
+            foreach (string worker in new[] { "m_ThreadxwmQueHandler", "m_ThreadxwmOutQueHandler", "m_ThreadAutoAccept", "m_ThreadAutoDownload" })
+                Assert.True(((ThreadProcImpl)typeof(EmrUIBase).GetField(worker, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(program)).WaitForExit(0), worker);
             Common.processIcon = null;   // disposed by the program's end
             Common.m_hasOrders = false;
             Assert.Equal("xEmrPlus", Common.ModelName);
@@ -286,6 +288,7 @@ namespace xEmr.Tests
                 "P100,Ann,Smith,Beth,Female,1970-01-02",
                 ",No,Mrn,,M,1980-01-01",
                 "P200,Changed,Name,,M,1960-03-04",
+                "P300,Short",
             });
             Common.m_db.InsertPatient(new xpatient { patient_mrn = "P200", patient_fname = "Old", patient_lname = "Patient", patient_initial = "", patient_sex = "F", patient_ssn = "", patient_dob = new DateTime(1950, 5, 6) });
 
@@ -315,6 +318,7 @@ namespace xEmr.Tests
             Assert.Equal(new DateTime(1970, 1, 2), ann.patient_dob);
             Assert.Null(Common.m_db.ReadPatient(""));
             Assert.Equal("Old", Common.m_db.ReadPatient("P200").patient_fname);
+            Assert.Equal("", Common.m_db.ReadPatient("P300").patient_lname);
             Assert.True(importRight <= menu.Left, "the Import button stands clear of the menu");
             ProgressBar bar = TestEnv.Find<ProgressBar>(import, "pb_import");
             Assert.Equal(bar.Maximum, bar.Value);
@@ -404,13 +408,14 @@ namespace xEmr.Tests
             Assert.Equal(new[] { "Chem One Received: 1", "Exit" }, items);
 
             var order = new xwmOrder { BlobType = kvKey.xwmStorageAndOrderBlob1jd, BinaryBlob = new byte[0], StringBlob = "" };
-            Common.m_db.InsertOutputLog(new xoutlog { timestamp = DateTime.Now, log_description = "download", log_device_Uid = chem.device_uid, log_msg_Uid = order.MessageUid, log_status = 2, log_blob = order.Serialize() }, 100);
+            Common.m_db.InsertOutputLog(new xoutlog { timestamp = new DateTime(2024, 3, 14, 9, 5, 0), log_description = "download", log_device_Uid = chem.device_uid, log_msg_Uid = order.MessageUid, log_status = 2, log_blob = order.Serialize() }, 100);
             var results = new xwmResults { BlobType = kvKey.xwmStorageAndResultBlob4jd, BinaryBlob = new byte[0] };
             Common.m_db.InsertOutputLog(new xoutlog { timestamp = DateTime.Now, log_description = "result", log_device_Uid = chem.device_uid, log_msg_Uid = results.MessageUid, log_status = 1, log_blob = results.Serialize() }, 100);
             using (var dlg = new dOutputLog("Orders"))
             {
                 var rows = TestEnv.Find<ListView>(dlg, "lv_OutputLog").Items.Cast<ListViewItem>().ToList();
                 Assert.Single(rows);
+                Assert.Equal("03/14/2024 09:05", rows[0].Text);   // the configured date and time style
                 Assert.Equal(new[] { "Chem One", "download", "Sent" }, rows[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(x => x.Text));
             }
         }
