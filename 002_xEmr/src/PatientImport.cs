@@ -277,8 +277,8 @@ namespace xEmr
             int selectedIndex = (int)cb_DOB.SelectedValue;
             if (selectedIndex == -1 || selectedIndex >= line.Length)
             {
-                // DateTime.MinValue stands for an unmapped, missing or unparsable DOB. TryParse below uses
-                // the current culture's date formats.
+                // DateTime.MinValue stands for an unmapped, missing or unparsable DOB. TryParse
+                // below uses the current culture's date formats.
                 return DateTime.MinValue;
             }
             DateTime dob;
@@ -302,7 +302,6 @@ namespace xEmr
                 String lineTmp;
                 if (m_lines.TryDequeue(out lineTmp))
                 {
-
                     String[] line = lineTmp.Split(',');
                     // insertPatient reads the combo boxes and the progress bar is a UI control, so
                     // both run through frmRef.InvokeIfRequired rather than on this thread.
