@@ -231,6 +231,16 @@ namespace xEmr.Tests
             return new xwmOrder { BlobType = kvKey.stringBlob, StringBlob = pb.GetRangeCopyAsString(0, pb.Length) };
         }
 
+        /// <summary>Queues a results message for the host interface as the program does, and puts it in flight as the out-queue leaves it.</summary>
+        static xwmResults InFlight(DeviceInfo host)
+        {
+            xwmResults msg = ResultsMsg(Guid.Empty, Guid.Empty, new byte[] { 1 });
+            msg.RecipientEntityUid = host.DeviceUid;
+            Common.QueWireMessage(msg, "test");
+            Common.m_msgMutex.Value = xClientDS.m_wireMsgOutQue.Peek();
+            return msg;
+        }
+
         static xDeviceInfo Shown(Guid deviceUid)
         {
             return xClientDS.xDeviceInfo.Find(d => d.device.device_uid == deviceUid);
@@ -323,10 +333,7 @@ namespace xEmr.Tests
             StartInQue();
             DeviceInfo host = Device("Host1", kvDeviceType.BidirectionalInterface);
             Engine e = LoginWithDevices(Guid.NewGuid(), host);
-            xwmResults msg = ResultsMsg(Guid.Empty, Guid.Empty, new byte[] { 1 });
-            msg.RecipientEntityUid = host.DeviceUid;
-            Common.QueWireMessage(msg, "test");
-            Common.m_msgMutex.Value = xClientDS.m_wireMsgOutQue.Peek();   // in flight, as the out-queue leaves it
+            xwmResults msg = InFlight(host);
 
             e.Send(new xwmStatusReport { SourceDeviceUid = host.DeviceUid, RefMessageUid = msg.MessageUid, StatusCode = kvStatusCode.OK, StatusMessage = "OK" });
             WaitFor(() => Common.m_db.ReadOutputLog(msg.MessageUid).log_status == 3, "status report handled");
@@ -362,10 +369,7 @@ namespace xEmr.Tests
             StartInQue();
             DeviceInfo host = Device("Host1", kvDeviceType.BidirectionalInterface);
             LoginWithDevices(Guid.NewGuid(), host);
-            xwmResults msg = ResultsMsg(Guid.Empty, Guid.Empty, new byte[] { 1 });
-            msg.RecipientEntityUid = host.DeviceUid;
-            Common.QueWireMessage(msg, "test");
-            Common.m_msgMutex.Value = xClientDS.m_wireMsgOutQue.Peek();
+            xwmResults msg = InFlight(host);
 
             m_ui.OnPacketSent(Guid.NewGuid(), msg.MessageUid);
             Assert.Null(Common.m_msgMutex.Value);
