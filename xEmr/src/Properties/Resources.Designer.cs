@@ -13,7 +13,7 @@ namespace xEmr.Properties {
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The images are blank placeholders (002_xEmr/Resources); the art is missing.
+    ///   The images are blank placeholders (xEmr/Resources); the art is missing.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
