@@ -7,7 +7,7 @@ namespace xEmr
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        // Dispose(bool) is in SystemSettings.3.cs.
+        // Dispose(bool) is in SystemSettings.Validation.cs.
 
         #region Component Designer generated code
 
