@@ -356,10 +356,10 @@ namespace xEmr.Tests
             order.SourceDeviceUid = his.DeviceUid;
 
             Guid closed = Guid.NewGuid();
-            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, new xwmDeviceInfo { Devices = new List<DeviceInfo> { inst } }));
-            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, new xwmStatusReport { SourceDeviceUid = inst.DeviceUid, RefMessageUid = Guid.NewGuid() }));
-            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "95", "N"))));
-            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(closed, order));
+            xClientDS.m_wireMsgInQue.Add(new WireMessageIn(closed, new xwmDeviceInfo { Devices = new List<DeviceInfo> { inst } }));
+            xClientDS.m_wireMsgInQue.Add(new WireMessageIn(closed, new xwmStatusReport { SourceDeviceUid = inst.DeviceUid, RefMessageUid = Guid.NewGuid() }));
+            xClientDS.m_wireMsgInQue.Add(new WireMessageIn(closed, ResultsMsg(e.Uid, inst.DeviceUid, AstmRun("MRN1", "S1", "GLUi", "GLUr", "95", "N"))));
+            xClientDS.m_wireMsgInQue.Add(new WireMessageIn(closed, order));
             WaitFor(() => Common.m_db.CountResults(inst.DeviceUid) == 1 && Common.m_db.ReadOrders().Count == 1, "results and order stored");
         }
 

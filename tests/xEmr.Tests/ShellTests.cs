@@ -111,7 +111,7 @@ namespace xEmr.Tests
         public void LoginWithSeededUserSucceeds()
         {
             TestEnv.NewDb();
-            var login = new LoginScreeng();
+            var login = new LoginScreen();
             ShowAndRun(login, "OK", () =>
             {
                 TestEnv.Find<TextBox>(login, "tb_UID").Text = "admin";
@@ -126,7 +126,7 @@ namespace xEmr.Tests
         public void LoginWithWrongPasswordFails()
         {
             TestEnv.NewDb();
-            var login = new LoginScreeng();
+            var login = new LoginScreen();
             var boxes = ShowAndRun(login, "OK", () =>
             {
                 TestEnv.Find<TextBox>(login, "tb_UID").Text = "admin";
@@ -161,7 +161,7 @@ namespace xEmr.Tests
             int shown = 0;
             EventHandler onShow = (s, e) =>
             {
-                var f = (LoginScreeng)s;
+                var f = (LoginScreen)s;
                 if (!f.Visible) return;
                 shown++;
                 // A second showing means the loop went on: end it another way so the test ends.
@@ -178,13 +178,13 @@ namespace xEmr.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (LoginScreeng f in Application.OpenForms.OfType<LoginScreeng>().Where(f => hooked.Add(f)).ToList())
+                    foreach (LoginScreen f in Application.OpenForms.OfType<LoginScreen>().Where(f => hooked.Add(f)).ToList())
                     {
                         f.VisibleChanged += onShow;
                         onShow(f, EventArgs.Empty);
                     }
                     // Any message box of a failed start.
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is LoginScreeng) && !before.Contains(f) && f.Visible).ToList())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is LoginScreen) && !before.Contains(f) && f.Visible).ToList())
                         f.Close();
                 };
                 timer.Start();

@@ -32,7 +32,7 @@ namespace xEmr
         {
             processIcon = new ProcessIcon();
             // reBuildMenus reads processIcon.ni, so processIcon must be assigned before this call.
-            processIcon.Display(reBuildMenus(), null, "Vendor xEmr",  Properties.Resources.XEmrNofigyIcon);
+            processIcon.Display(reBuildMenus(), null, "Vendor xEmr",  Properties.Resources.XEmrNotifyIcon);
         }        
 
         public static void UpdateProcessIcon(xdevices device)

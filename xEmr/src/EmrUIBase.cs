@@ -198,23 +198,23 @@ namespace xEmr
                         m_ThreadAutoDownload = ThreadProcImpl.CreateThread(new AutoDownload(Common.m_log, Common.m_params.ParamInt("download_waittime", "10") * 60, Common.m_params).callBack);
                     }
                     Common.m_log.Info("Starting Main Loop");
-                    LoginScreeng loginscreeng = new LoginScreeng();
+                    LoginScreen loginScreen = new LoginScreen();
                     // The login dialog is reused on every pass. A successful login builds a new
                     // dashboard and, when it closes, returns to login. NoLicense, Abort or Exit to
                     // Windows end the loop.
                     while (continueLoop)
                     {
-                        loginscreeng.ShowDialog();
-                        switch (loginscreeng.m_LoginStatus)
+                        loginScreen.ShowDialog();
+                        switch (loginScreen.m_LoginStatus)
                         {
                             case eLogin.Sucessful:
-                                MainScreen mainScreeng = new MainScreen();
-                                xMainMenu mainmenu = new xMainMenu(mainScreeng);
-                                mainScreeng.mainMenu = mainmenu;
-                                mainScreeng.Controls.Add(mainmenu);
+                                MainScreen mainScreen = new MainScreen();
+                                xMainMenu mainmenu = new xMainMenu(mainScreen);
+                                mainScreen.mainMenu = mainmenu;
+                                mainScreen.Controls.Add(mainmenu);
                                 mainmenu.Dock = System.Windows.Forms.DockStyle.Right;
-                                mainScreeng.addControl(mainmenu.getControl("Dashboard"));
-                                mainScreeng.ShowDialog();
+                                mainScreen.addControl(mainmenu.getControl("Dashboard"));
+                                mainScreen.ShowDialog();
                                 break;
                             case eLogin.NoLicense:
                             case eLogin.Abort:
@@ -398,7 +398,7 @@ namespace xEmr
             }
             // Parsed messages are only queued here and handled later by the in-queue worker, so
             // the socket callback never does message work itself.
-            xClientDS.m_wireMsgInQue.Add(new WireMesssageIn(resourceUid_, msg));
+            xClientDS.m_wireMsgInQue.Add(new WireMessageIn(resourceUid_, msg));
         }
        
 

@@ -109,7 +109,7 @@ namespace xEmr
         /// <summary>
         /// Any menu event closes the window.
         /// </summary>
-        private void mainMenu_menuevent(object sender, MenuEventArges e)
+        private void mainMenu_menuevent(object sender, MenuEventArgs e)
         {
             Close();
         }

@@ -29,7 +29,7 @@ namespace xEmr
     /// <summary>
     /// Raised by the main menu for Log Out; MainScreen closes on any menu event.
     /// </summary>
-    public class MenuEventArges : EventArgs
+    public class MenuEventArgs : EventArgs
     {
     }
 }

@@ -23,7 +23,7 @@ namespace xEmr
         public static DiskBackedSyncList<xwmHoldingQue> m_wireMsgHoldingQue;
         // Messages parsed by the socket callback wait here for the in-queue worker. Nothing else
         // creates this queue, and it lives in memory only.
-        public static SyncList<WireMesssageIn> m_wireMsgInQue = new SyncList<WireMesssageIn>();
+        public static SyncList<WireMessageIn> m_wireMsgInQue = new SyncList<WireMessageIn>();
 
         private static object m_SyncRoot = new object();
         /// <summary>

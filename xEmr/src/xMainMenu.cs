@@ -15,7 +15,7 @@ namespace xEmr
         /// <summary>
         /// Raised only for Log Out; MainScreen closes on any menu event, which returns to the login.
         /// </summary>
-        public event EventHandler<MenuEventArges> menuevent;
+        public event EventHandler<MenuEventArgs> menuevent;
 
         public xMainMenu(MainScreen owner_)
         {
@@ -70,7 +70,7 @@ namespace xEmr
         private void btn_LogOut_Click(object sender, EventArgs e)
         {
             if (leaveCurrent()) return;
-            menuevent?.Invoke(this, new MenuEventArges());
+            menuevent?.Invoke(this, new MenuEventArgs());
         }
     }
 }

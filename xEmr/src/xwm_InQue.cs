@@ -53,7 +53,7 @@ namespace xEmr
 
                 if (!xClientDS.m_wireMsgInQue.isEmpty)
                 {
-                    WireMesssageIn xwm = xClientDS.m_wireMsgInQue.Next();
+                    WireMessageIn xwm = xClientDS.m_wireMsgInQue.Next();
                     m_log.Debug2("Processing " + xwm.xwm.GetType().AssemblyQualifiedName + Environment.NewLine +
                         "Wire Message for Client " + xwm.m_clientGuid.ToString());
                     HandleWireMessage((dynamic)xwm.xwm, xwm.m_clientGuid);

@@ -99,9 +99,9 @@ namespace xEmr.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
         /// </summary>
-        internal static System.Drawing.Icon XEmrNofigyIcon {
+        internal static System.Drawing.Icon XEmrNotifyIcon {
             get {
-                object obj = ResourceManager.GetObject("XEmrNofigyIcon", resourceCulture);
+                object obj = ResourceManager.GetObject("XEmrNotifyIcon", resourceCulture);
                 return ((System.Drawing.Icon)(obj));
             }
         }

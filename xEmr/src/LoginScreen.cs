@@ -8,7 +8,7 @@ using xEngine.Framework;
 
 namespace xEmr
 {
-	public class LoginScreeng : Form
+	public class LoginScreen : Form
 	{
         private IContainer components;
         private Button btn_Login;
@@ -23,7 +23,7 @@ namespace xEmr
 
         public eLogin m_LoginStatus { get; set; }
 
-        public LoginScreeng()
+        public LoginScreen()
         {
             InitializeComponent();
             // Reparenting the labels onto the background picture lets their transparent
@@ -36,7 +36,7 @@ namespace xEmr
             Text = Common.ModelName + " " + Common.m_db.Info.ParamString("xemr_version", "unknown");
         }
 
-        private void LoginScreeng_Shown(object sender, EventArgs e)
+        private void LoginScreen_Shown(object sender, EventArgs e)
         {
             // Clears any earlier user when the window appears, so closing it without a successful
             // login leaves no user set.
@@ -97,7 +97,7 @@ namespace xEmr
             Process.Start("http://" + lnk_weblabel.Text);
         }
 
-        private void LoginScreeng_Activated(object sender, EventArgs e)
+        private void LoginScreen_Activated(object sender, EventArgs e)
         {
             // Activated fires whenever the window regains focus, including after a message box
             // closes, so both fields are emptied then too.
@@ -123,7 +123,7 @@ namespace xEmr
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(LoginScreeng));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(LoginScreen));
             btn_Login = new Button();
             tb_UID = new TextBox();
             tb_UPW = new TextBox();
@@ -214,7 +214,7 @@ namespace xEmr
             pb_Header.Size = new Size(751, 102);
             pb_Header.TabIndex = 20;
             pb_Header.TabStop = false;
-            // LoginScreeng
+            // LoginScreen
             AutoScaleDimensions = new SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             BackgroundImageLayout = ImageLayout.Stretch;
@@ -234,11 +234,11 @@ namespace xEmr
             Icon = (Icon)resources.GetObject("$this.Icon");
             MaximizeBox = false;
             MinimizeBox = false;
-            Name = "LoginScreeng";
+            Name = "LoginScreen";
             StartPosition = FormStartPosition.CenterScreen;
             Text = "Log In Version 3.0";
-            Activated += LoginScreeng_Activated;
-            Shown += LoginScreeng_Shown;
+            Activated += LoginScreen_Activated;
+            Shown += LoginScreen_Shown;
             ((ISupportInitialize)pictureBox2).EndInit();
             ((ISupportInitialize)pb_Header).EndInit();
             ResumeLayout(false);
