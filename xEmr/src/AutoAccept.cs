@@ -260,15 +260,15 @@ namespace xEmr
                     // Results are tied to an order request by the host test code. Results whose
                     // code has no OBR are dropped from the message, yet their run is still deleted
                     // below.
-                    xHL7ObservationRequest Id = reqs.Find(ob => ob.f04_TestId.c01_TestId == result.hostitc);
-                    if (Id != null)
+                    xHL7ObservationRequest obr = reqs.Find(ob => ob.f04_TestId.c01_TestId == result.hostitc);
+                    if (obr != null)
                     {
-                        Storage = setupResults(result, Storage, Id);
+                        Storage = setupResults(result, Storage, obr);
 
-                        xSysTests tzTest = ConfigDbBase<xEmrConfigDb>.Instance.ReadSysTestByITC(Id.f04_TestId.c01_TestId);
+                        xSysTests sysTest = ConfigDbBase<xEmrConfigDb>.Instance.ReadSysTestByITC(obr.f04_TestId.c01_TestId);
                         // The host code is mapped back to a system test code so it can be compared
                         // with order_itc on the order data rows.
-                        acceptedTestList.Add(tzTest.ts_code);
+                        acceptedTestList.Add(sysTest.ts_code);
                     }
                 }
             }

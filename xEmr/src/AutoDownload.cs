@@ -44,9 +44,9 @@ namespace xEmr
                 List<xdevices> instruments = Common.m_db.ReadDevices(1);    //1 == instrument type
                 foreach (xdevices dev in instruments)
                 {
-                    xParamDictionary pD = Common.m_db.ReadParams(dev.device_name);
+                    xParamDictionary deviceParams = Common.m_db.ReadParams(dev.device_name);
                     // This uses the device's own parameters, not the global settings.
-                    bool canDownload = pD.ParamBool("can_download", "false");    //make sure toggle is on
+                    bool canDownload = deviceParams.ParamBool("can_download", "false");    //make sure toggle is on
                     if (!canDownload) continue;
 
                     List<xSysITC> ITCs = Common.m_db.readITCS(dev.device_id);
@@ -73,7 +73,7 @@ namespace xEmr
                         {
                             if (workingSet.Count > 0)
                             {
-                                xAstmStorage Storage = createoDownload(workingSet, dev.device_id);
+                                xAstmStorage Storage = createDownload(workingSet, dev.device_id);
 
                                 //post storage to host client
                                 PostToHost(Storage, dev);
@@ -96,7 +96,7 @@ namespace xEmr
                     // to be non-empty, so this always sends exactly one last message.
                     if (workingSet != null)
                     {
-                        xAstmStorage Storage = createoDownload(workingSet, dev.device_id);
+                        xAstmStorage Storage = createDownload(workingSet, dev.device_id);
                         PostToHost(Storage, dev);
                         setDownloaded(workingSet);
                         workingSet = null;
@@ -110,7 +110,7 @@ namespace xEmr
         }
 
         /// <summary>
-        /// createoDownload has already set each row's status to "D". This only saves the rows, so
+        /// createDownload has already set each row's status to "D". This only saves the rows, so
         /// they are not picked up again as "O".
         /// </summary>
         void setDownloaded(List<xOrderData> list)
@@ -121,7 +121,7 @@ namespace xEmr
             }
         }
 
-        xAstmStorage createoDownload(List<xOrderData> orderslist, int instrument)
+        xAstmStorage createDownload(List<xOrderData> orderslist, int instrument)
         {
             // All rows in the list share an order UID, so the first row identifies the order.
             xorders order = Common.m_db.ReadOrder(orderslist[0].order_uid.ToString());

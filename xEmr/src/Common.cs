@@ -257,10 +257,10 @@ namespace xEmr
                     if (rs.rs_type == 1)
                     {
                         rr.rrstring = string.IsNullOrEmpty(rs.rs_alpharangetext) ? string.Empty : rs.rs_alpharangetext;
-                        var ralp = m_db.ReadRefRngAlphas(rsid);
-                        if (ralp.Count > 0)
+                        var alphaRanges = m_db.ReadRefRngAlphas(rsid);
+                        if (alphaRanges.Count > 0)
                         {
-                            xRefRngAlpha r = ralp.Find(xa => xa.ar_value == value);
+                            xRefRngAlpha r = alphaRanges.Find(xa => xa.ar_value == value);
                             if (r != null) { rr.rflag = r.ar_flag; }
                         }
                         return rr;

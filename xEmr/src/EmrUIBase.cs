@@ -95,9 +95,9 @@ namespace xEmr
             foreach (KeyValuePair<string, string> kvp in Common.m_params)
                 Common.m_log.Info(kvp.Key + " : " + kvp.Value);
             Common.m_log.Debug("Reading Devices");
-            var din = xEmrConfigDb.Instance.ReadDevices();
+            var devices = xEmrConfigDb.Instance.ReadDevices();
             // Every configured device starts offline until its client connects.
-            foreach (xEngine.Framework.xdevices d_ in din) {
+            foreach (xEngine.Framework.xdevices d_ in devices) {
                 xDeviceInfo dx = new xDeviceInfo();
                 dx.device = d_;
                 dx.offLine = true;

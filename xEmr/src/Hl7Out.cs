@@ -95,16 +95,16 @@ namespace xEmr
             }
         }
 
-        private xpatient m__patient;
-        private OrderData m__order;
-        private List<RunResults> m__results;
+        private xpatient m_patient;
+        private OrderData m_order;
+        private List<RunResults> m_results;
         private xphysicians m_physician;
         private xuser m_tech;
         public Hl7Out(xpatient patient_, OrderData order_, List<RunResults> results_, xphysicians physician_, xuser tech)
         {
-            m__patient = patient_;
-            m__order = order_;
-            m__results = results_;
+            m_patient = patient_;
+            m_order = order_;
+            m_results = results_;
             m_physician = physician_ ?? new xphysicians();
             m_tech = tech;
         }
@@ -139,34 +139,34 @@ namespace xEmr
             xHL7Patient Patient = new xHL7Patient(hl7)
             {
                 f01_SequenceNr = 1,
-                f02_PatientIdExternal = m__patient.patient_mrn,
-                f03_PatientIdInternal = m__patient.patient_mrn,
+                f02_PatientIdExternal = m_patient.patient_mrn,
+                f03_PatientIdInternal = m_patient.patient_mrn,
                 f05_Patient = new xHL7PatientInfo(hl7)
                 {
-                    c01_LastName = m__patient.patient_lname,
-                    c02_FirstName = m__patient.patient_fname,
-                    c03_Initial = m__patient.patient_initial
+                    c01_LastName = m_patient.patient_lname,
+                    c02_FirstName = m_patient.patient_fname,
+                    c03_Initial = m_patient.patient_initial
                 },
                 f06_MothersMaiden = new xHL7PatientInfo(hl7)
                 {
-                    c01_LastName = m__patient.patient_maiden
+                    c01_LastName = m_patient.patient_maiden
                 },
-                f07_DOB = m__patient.patient_dob,
-                f08_sex = m__patient.patient_sex,
-                f19_SSN = m__patient.patient_ssn 
+                f07_DOB = m_patient.patient_dob,
+                f08_sex = m_patient.patient_sex,
+                f19_SSN = m_patient.patient_ssn 
             };
 
             // Without an order there is no address, and the visit and order numbers are left
             // empty.
-            if (m__order != null)
+            if (m_order != null)
             {
                 Patient.f11_Address = new xHL7AddressInfo(hl7)
                 {
-                    c01_Address = m__order.storage.Header.Patients[0].f11_Address.c01_Address,
-                    c02_Address2 = m__order.storage.Header.Patients[0].f11_Address.c02_Address2,
-                    c03_City = m__order.storage.Header.Patients[0].f11_Address.c03_City,
-                    c04_State = m__order.storage.Header.Patients[0].f11_Address.c04_State,
-                    c05_Zip = m__order.storage.Header.Patients[0].f11_Address.c05_Zip
+                    c01_Address = m_order.storage.Header.Patients[0].f11_Address.c01_Address,
+                    c02_Address2 = m_order.storage.Header.Patients[0].f11_Address.c02_Address2,
+                    c03_City = m_order.storage.Header.Patients[0].f11_Address.c03_City,
+                    c04_State = m_order.storage.Header.Patients[0].f11_Address.c04_State,
+                    c05_Zip = m_order.storage.Header.Patients[0].f11_Address.c05_Zip
 
                 };
             }
@@ -177,18 +177,18 @@ namespace xEmr
             xHL7Visit Visit = new xHL7Visit(hl7) { f01_SequenceNr = 1 };
             // The doctors and visit id are copied from the order's PV1 segment. Only the first
             // patient in the order is used.
-            if (m__order != null && m__order.storage.Header.Patients[0].PV1 != null )
+            if (m_order != null && m_order.storage.Header.Patients[0].PV1 != null )
             {
-                Visit.f07_AttendingDoc = m__order.storage.Header.Patients[0].PV1.f07_AttendingDoc;
-                Visit.f08_ReferringDoc = m__order.storage.Header.Patients[0].PV1.f08_ReferringDoc;
-                Visit.f09_ConsultingDoc = m__order.storage.Header.Patients[0].PV1.f09_ConsultingDoc;
-                Visit.f17_AdmittingDoc = m__order.storage.Header.Patients[0].PV1.f17_AdmittingDoc;
-                Visit.f19_VisitId = m__order.storage.Header.Patients[0].PV1.f19_VisitId;
+                Visit.f07_AttendingDoc = m_order.storage.Header.Patients[0].PV1.f07_AttendingDoc;
+                Visit.f08_ReferringDoc = m_order.storage.Header.Patients[0].PV1.f08_ReferringDoc;
+                Visit.f09_ConsultingDoc = m_order.storage.Header.Patients[0].PV1.f09_ConsultingDoc;
+                Visit.f17_AdmittingDoc = m_order.storage.Header.Patients[0].PV1.f17_AdmittingDoc;
+                Visit.f19_VisitId = m_order.storage.Header.Patients[0].PV1.f19_VisitId;
             }
             Patient.PV1 = Visit;
 
             int sequence = 1;
-            foreach (RunResults rr in m__results)
+            foreach (RunResults rr in m_results)
             {
                 xHL7CommonOrderSegment orc = new xHL7CommonOrderSegment(hl7)
                 {
@@ -204,9 +204,9 @@ namespace xEmr
                     }
                 };
 
-                if (m__order != null && m__order.storage.Header.Patients[0].ORC.Count > 0)
+                if (m_order != null && m_order.storage.Header.Patients[0].ORC.Count > 0)
                 {
-                    orc.f02_PlacerOrderNumber = m__order.storage.Header.Patients[0].ORC[0].f02_PlacerOrderNumber;
+                    orc.f02_PlacerOrderNumber = m_order.storage.Header.Patients[0].ORC[0].f02_PlacerOrderNumber;
                 }
 
                 Patient.ORC.Add(orc);
@@ -227,17 +227,17 @@ namespace xEmr
 
                 DateTime collectedTime = DateTime.MinValue;
 
-                if (m__order != null)
+                if (m_order != null)
                 {
-                    if (m__order.storage.Header.Patients[0].ORC.Count > 0)
+                    if (m_order.storage.Header.Patients[0].ORC.Count > 0)
                     {
                         // This indexes OBR[0] of the first ORC, so an order with an ORC but no OBR
                         // throws here.
-                        collectedTime = m__order.storage.Header.Patients[0].ORC[0].OBR[0].f07_CollectedTimeStamp.DateTime;
+                        collectedTime = m_order.storage.Header.Patients[0].ORC[0].OBR[0].f07_CollectedTimeStamp.DateTime;
                     }
                     else
                     {
-                        collectedTime = m__order.storage.Header.Patients[0].OBR[0].f07_CollectedTimeStamp.DateTime;
+                        collectedTime = m_order.storage.Header.Patients[0].OBR[0].f07_CollectedTimeStamp.DateTime;
                     }
                 }
 
@@ -250,7 +250,7 @@ namespace xEmr
 
                 orc.OBR.Add(obr);
 
-                int sequence2 = 1;
+                int resultSequence = 1;
 
                 xHL7PhysicianInfo tech = null;
                 // When no tech was passed in, the logged-in user is reported as the observer.
@@ -284,7 +284,7 @@ namespace xEmr
                     c08_SourceTable = "U"
                 };
 
-                xHL7ProducerInfo eph = new xHL7ProducerInfo(hl7)
+                xHL7ProducerInfo producer = new xHL7ProducerInfo(hl7)
                 {
                     c01_ID = Common.m_params.ParamString("producer_id", ""),
                     c02_Name = Common.m_params.ParamString("producer_name", ""),
@@ -303,7 +303,7 @@ namespace xEmr
                     HL7OutResults result = getResult(runresult);
                     xHL7Result obx = new xHL7Result(hl7)
                     {
-                        f01_SequenceNr = sequence2++,
+                        f01_SequenceNr = resultSequence++,
                         f02_ValueType = result.valueType,
                         f03_TestIds = new xHL7TestInfo(hl7) 
                         { 
@@ -323,7 +323,7 @@ namespace xEmr
                         f08_ResultAbnormal = new List<string>() { runresult.flag },
                         f11_ResultStatus = "F",
                         f14_ObservationTimestamp = result.resultdt,
-                        f15_ProducerId = eph,
+                        f15_ProducerId = producer,
                         f16_ObserverId = tech
                     };
 

@@ -174,25 +174,25 @@ namespace xEmr
                 return true;
             }
             String proceed = "Warning: Click OK to proceed anyway, Cancel to correct";
-            String erroMsg = String.Empty;
+            String errorMsg = String.Empty;
             if (errorMessages.Count != 0)
             {
                 proceed = "Error: You cannot proceed with the Import";
-                erroMsg = "ERRORS:\n";
+                errorMsg = "ERRORS:\n";
             }
             foreach(String s in errorMessages)
             {
-                erroMsg += s + "\n";
+                errorMsg += s + "\n";
             }
             if(warningMessages.Count != 0)
             {
-                erroMsg += "WARNINGS\n";
+                errorMsg += "WARNINGS\n";
             }
             foreach (String s in warningMessages)
             {
-                erroMsg += s + "\n";
+                errorMsg += s + "\n";
             }
-            if(MessageBox.Show(erroMsg, proceed, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+            if(MessageBox.Show(errorMsg, proceed, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
             {
                 return false;
             }

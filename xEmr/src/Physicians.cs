@@ -140,13 +140,13 @@ namespace xEmr
         }
         void populateFields(int row_)
         {
-            xphysicians mf = (xphysicians)fg_Physicians.Rows[row_]["object"];
-            tb_code.Text = mf.physician_code;
-            tb_UPIN.Text = mf.physician_upin;
-            tb_FirstName.Text = mf.physician_fname;
-            tb_LastName.Text = mf.physician_lname;
-            tb_MiddleName.Text = mf.physician_mname;
-            ckb_Enabled.Checked = mf.enabled;
+            xphysicians physician = (xphysicians)fg_Physicians.Rows[row_]["object"];
+            tb_code.Text = physician.physician_code;
+            tb_UPIN.Text = physician.physician_upin;
+            tb_FirstName.Text = physician.physician_fname;
+            tb_LastName.Text = physician.physician_lname;
+            tb_MiddleName.Text = physician.physician_mname;
+            ckb_Enabled.Checked = physician.enabled;
         }
 
         private void btn_AddNew_Click(object sender, EventArgs e)

@@ -120,11 +120,11 @@ namespace xEmr
                 {
                     // Stored instrument codes are looked up per instrument by result code and
                     // device id.
-                    xSysIRC xsysIrc = Common.m_db.ReadIRCByRcode(this.currentResult.rs_code, instrument.device_id);
-                    if (xsysIrc != null)
+                    xSysIRC irc = Common.m_db.ReadIRCByRcode(this.currentResult.rs_code, instrument.device_id);
+                    if (irc != null)
                     {
-                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["irc"] = (object)xsysIrc.irc_irc;
-                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)xsysIrc;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["irc"] = (object)irc.irc_irc;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)irc;
                     }
                     else
                         this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)null;
@@ -206,50 +206,50 @@ namespace xEmr
             if (!this.ResultHasChange)
                 return;
             Cursor.Current = Cursors.WaitCursor;
-            bool flag = false;
+            bool hasError = false;
             // A null currentResult, or one not stored yet (rs_id below 1, as New makes it), means a
             // new result is being created, so any existing row with this code counts as a
             // duplicate.
             if (this.isDuplicateResult(this.fg_Results, "code", (object)this.tb_ResultCode.Text, this.currentResult == null || this.currentResult.rs_id < 1))
             {
                 this.errResultTab.SetError((Control)this.tb_ResultCode, "This Code has already been used, try a different code");
-                flag = true;
+                hasError = true;
             }
             if (this.tb_ResultCode.Text == string.Empty)
             {
                 this.errResultTab.SetError((Control)this.tb_ResultCode, "You must specify a Code");
-                flag = true;
+                hasError = true;
             }
             if (this.tb_Hostitc.Text == string.Empty)
             {
                 this.errResultTab.SetError((Control)this.tb_Hostitc, "You must specify a Host Code");
-                flag = true;
+                hasError = true;
             }
-            int result1;
-            if (!int.TryParse(this.tb_dp.Text, out result1) || result1 < 0 || result1 > 4)
+            int dp;
+            if (!int.TryParse(this.tb_dp.Text, out dp) || dp < 0 || dp > 4)
             {
                 this.errResultTab.SetError((Control)this.tb_dp, "Decimal must be between 0 and 4");
-                flag = true;
+                hasError = true;
             }
-            int result2;
-            if (!int.TryParse(this.tb_HostOrder.Text, out result2) || result2 < 0 || result2 > 999)
+            int hostOrder;
+            if (!int.TryParse(this.tb_HostOrder.Text, out hostOrder) || hostOrder < 0 || hostOrder > 999)
             {
                 this.errResultTab.SetError((Control)this.tb_HostOrder, "Host order must be between 0 and 999");
-                flag = true;
+                hasError = true;
             }
             if (this.tb_ResultName.Text == string.Empty)
             {
                 this.errResultTab.SetError((Control)this.tb_ResultName, "You must enter a test name");
-                flag = true;
+                hasError = true;
             }
             if (this.cb_ResultType.SelectedIndex == -1)
             {
                 this.errResultTab.SetError((Control)this.cb_ResultType, "You must select a result type");
-                flag = true;
+                hasError = true;
             }
             // Every check above runs before this point, so all faulty fields show their error
             // markers at once instead of one at a time.
-            if (flag)
+            if (hasError)
             {
                 Cursor.Current = Cursors.Default;
                 this.lbl_FeedBack.Text = "Check page for errors.";
@@ -262,13 +262,13 @@ namespace xEmr
                 // path like a brand new one.
                 if (this.currentResult == null || this.currentResult.rs_id == -1)
                 {
-                    xSysResults result3 = this.SetupxResultStaticClass();
+                    xSysResults newResult = this.SetupxResultStaticClass();
                     // The result is inserted first because its new id is needed as the foreign key
                     // for each range inserted below.
-                    int rsID = Common.m_db.InsertSysResult(result3);
+                    int rsID = Common.m_db.InsertSysResult(newResult);
                     // The grid row keeps this record, so it takes the new id; selecting the row
                     // then reads its ranges and a later save updates it.
-                    result3.rs_id = rsID;
+                    newResult.rs_id = rsID;
                     // Index 0 of the type combo is the numeric type. Any other type saves the
                     // alpha ranges instead.
                     if (this.cb_ResultType.SelectedIndex == 0)
@@ -277,21 +277,21 @@ namespace xEmr
                         // "object" column.
                         for (int index = 1; index < this.fg_RefRange.Rows.Count; ++index)
                         {
-                            xRefRngNum xRefRngNum = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
-                            xRefRngNum.rr_rsid = rsID;
-                            int id = Common.m_db.InsertRefRngNum(xRefRngNum);
+                            xRefRngNum range = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
+                            range.rr_rsid = rsID;
+                            int id = Common.m_db.InsertRefRngNum(range);
                             // The returned id is written back into the record so a later save
                             // updates this row instead of inserting it again.
-                            xRefRngNum.rr_id = id;
+                            range.rr_id = id;
                         }
                     }
                     else
                     {
                         for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
                         {
-                            xRefRngAlpha xRefRngAlpha = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
-                            xRefRngAlpha.ar_rsid = rsID;
-                            Common.m_db.InsertOrUpdateRefRngAlpha(xRefRngAlpha);
+                            xRefRngAlpha alphaRange = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
+                            alphaRange.ar_rsid = rsID;
+                            Common.m_db.InsertOrUpdateRefRngAlpha(alphaRange);
                         }
                     }
                     // Only instruments whose code cell has been filled in get an instrument code
@@ -300,20 +300,20 @@ namespace xEmr
                     {
                         if (this.fg_IRC.Rows[index]["irc"] != null)
                         {
-                            xSysIRC xSysIrc1 = new xSysIRC();
-                            xSysIrc1.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
+                            xSysIRC irc = new xSysIRC();
+                            irc.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
                             // Instrument codes are linked by the result code, not by the result
                             // id.
-                            xSysIrc1.irc_rcode = result3.rs_code;
-                            xSysIrc1.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            irc.irc_rcode = newResult.rs_code;
+                            irc.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
                             // An id of -1 marks the record as not yet stored for
                             // InsertOrUpdateIRC.
-                            xSysIrc1.irc_id = -1;
-                            xSysIRC xSysIrc2 = xSysIrc1;
+                            irc.irc_id = -1;
+                            xSysIRC xSysIrc2 = irc;
                             Common.m_db.InsertOrUpdateIRC(xSysIrc2);
                         }
                     }
-                    this.AddToFgResults(result3);
+                    this.AddToFgResults(newResult);
                     this.gb_ResultDetail.Visible = false;
                 }
                 else
@@ -328,47 +328,47 @@ namespace xEmr
                     {
                         for (int index = 1; index < this.fg_RefRange.Rows.Count; ++index)
                         {
-                            xRefRngNum xRefRngNum = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
-                            xRefRngNum.rr_rsid = this.currentResult.rs_id;
+                            xRefRngNum range = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
+                            range.rr_rsid = this.currentResult.rs_id;
                             // An rr_id of -1 marks a range added in this session, so it is
                             // inserted. Ranges that were already stored are updated.
-                            if (xRefRngNum.rr_id == -1)
+                            if (range.rr_id == -1)
                             {
-                                int id = Common.m_db.InsertRefRngNum(xRefRngNum);
-                                xRefRngNum.rr_id = id;
+                                int id = Common.m_db.InsertRefRngNum(range);
+                                range.rr_id = id;
                             }
                             else
-                                Common.m_db.UpdateRefRngNum(xRefRngNum);
+                                Common.m_db.UpdateRefRngNum(range);
                         }
                     }
                     else
                     {
                         for (int index = 1; index < this.fg_AlphaRanges.Rows.Count; ++index)
                         {
-                            xRefRngAlpha xRefRngAlpha = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
-                            xRefRngAlpha.ar_rsid = this.currentResult.rs_id;
-                            Common.m_db.InsertOrUpdateRefRngAlpha(xRefRngAlpha);
+                            xRefRngAlpha alphaRange = (xRefRngAlpha)this.fg_AlphaRanges.Rows[index]["object"];
+                            alphaRange.ar_rsid = this.currentResult.rs_id;
+                            Common.m_db.InsertOrUpdateRefRngAlpha(alphaRange);
                         }
                     }
                     for (int index = 1; index < this.fg_IRC.Rows.Count; ++index)
                     {
                         // A row either already carries a stored code record, or gets a new one if
                         // a code has been typed in. Rows with neither are skipped.
-                        xSysIRC tmp = (xSysIRC)this.fg_IRC.Rows[index]["object"];
-                        if (tmp == null && this.fg_IRC.Rows[index]["irc"] != null)
+                        xSysIRC irc = (xSysIRC)this.fg_IRC.Rows[index]["object"];
+                        if (irc == null && this.fg_IRC.Rows[index]["irc"] != null)
                         {
-                            tmp = new xSysIRC();
-                            tmp.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
-                            tmp.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
-                            tmp.irc_rcode = this.currentResult.rs_code;
-                            tmp.irc_id = -1;
+                            irc = new xSysIRC();
+                            irc.irc_inst = (int)this.fg_IRC.Rows[index]["instID"];
+                            irc.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            irc.irc_rcode = this.currentResult.rs_code;
+                            irc.irc_id = -1;
                         }
-                        if (tmp != null)
+                        if (irc != null)
                         {
                             // The code is taken from the cell again so edits to an existing record
                             // are saved.
-                            tmp.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
-                            Common.m_db.InsertOrUpdateIRC(tmp);
+                            irc.irc_irc = (string)this.fg_IRC.Rows[index]["irc"];
+                            Common.m_db.InsertOrUpdateIRC(irc);
                         }
                     }
                     this.UpdateFgResults(oldResult, this.currentResult);
@@ -412,19 +412,19 @@ namespace xEmr
             // The grid is rebuilt from the database for this result's id, so unsaved range edits
             // are discarded.
             this.initRefRngFG();
-            foreach (xRefRngNum xRefRngNum in Common.m_db.ReadRefRngNum(res_.rs_id))
+            foreach (xRefRngNum range in Common.m_db.ReadRefRngNum(res_.rs_id))
             {
                 this.fg_RefRange.Rows.Add();
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(xRefRngNum.rr_agelow);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(xRefRngNum.rr_agehigh);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)xRefRngNum.rr_sex;
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(range.rr_agelow);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(range.rr_agehigh);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)range.rr_sex;
                 // Values are formatted with the result's decimal places, so changing rs_dp changes
                 // how every range is displayed.
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_criticallow, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_low, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_high, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(xRefRngNum.rr_criticalhigh, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)xRefRngNum;
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)range;
             }
             this.fg_AlphaRanges.Visible = false;
             this.fg_RefRange.Visible = true;
@@ -502,54 +502,54 @@ namespace xEmr
                 return;
             // Any add or update of a range marks the result as changed, which allows Save to run.
             this.ResultHasChange = true;
-            xRefRngNum tmp;
+            xRefRngNum range;
             if (this.currentRefRngNum == null)
             {
-                tmp = new xRefRngNum();
+                range = new xRefRngNum();
                 // Both ids start at -1. rr_rsid is filled in at save time, and an rr_id of -1
                 // makes the save insert the range.
-                tmp.rr_rsid = -1;
-                tmp.rr_id = -1;
+                range.rr_rsid = -1;
+                range.rr_id = -1;
                 this.btn_RefRemove.Visible = false;
             }
             else
             {
-                tmp = this.currentRefRngNum;
+                range = this.currentRefRngNum;
                 this.btn_RefRemove.Visible = true;
             }
             // Ages and values are parsed from the text boxes every time, so an update overwrites
             // all fields of the record.
-            tmp.rr_agelow = Common.convertAge(this.tb_AgeLow.Text);
-            tmp.rr_agehigh = Common.convertAge(this.tb_AgeHigh.Text);
-            tmp.rr_low = Common.convertDecimal(this.tb_low.Text);
-            tmp.rr_high = Common.convertDecimal(this.tb_high.Text);
-            tmp.rr_criticallow = Common.convertDecimal(this.tb_CritLow.Text);
-            tmp.rr_criticalhigh = Common.convertDecimal(this.tb_CritHigh.Text);
-            tmp.rr_sex = this.tb_sex.Text;
+            range.rr_agelow = Common.convertAge(this.tb_AgeLow.Text);
+            range.rr_agehigh = Common.convertAge(this.tb_AgeHigh.Text);
+            range.rr_low = Common.convertDecimal(this.tb_low.Text);
+            range.rr_high = Common.convertDecimal(this.tb_high.Text);
+            range.rr_criticallow = Common.convertDecimal(this.tb_CritLow.Text);
+            range.rr_criticalhigh = Common.convertDecimal(this.tb_CritHigh.Text);
+            range.rr_sex = this.tb_sex.Text;
             if (this.fg_RefRange.Rows.Count > 1)
             {
                 // FindRow compares against the record in the hidden "object" column. An edited
                 // range is found in its own row and updated there. A new range is not found and is
                 // appended.
-                int index = this.fg_RefRange.FindRow((object)tmp, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
+                int index = this.fg_RefRange.FindRow((object)range, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
                 if (index < 1)
                 {
-                    this.addRR(tmp);
+                    this.addRR(range);
                 }
                 else
                 {
-                    this.fg_RefRange.Rows[index]["criticallow"] = (object)Common.returnPrecisionResult(tmp.rr_criticallow, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["low"] = (object)Common.returnPrecisionResult(tmp.rr_low, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["high"] = (object)Common.returnPrecisionResult(tmp.rr_high, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["criticalhigh"] = (object)Common.returnPrecisionResult(tmp.rr_criticalhigh, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["agelow"] = (object)Common.returnAge(tmp.rr_agelow);
-                    this.fg_RefRange.Rows[index]["agehigh"] = (object)Common.returnAge(tmp.rr_agehigh);
-                    this.fg_RefRange.Rows[index]["sex"] = (object)tmp.rr_sex;
-                    this.fg_RefRange.Rows[index]["object"] = (object)tmp;
+                    this.fg_RefRange.Rows[index]["criticallow"] = (object)Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["low"] = (object)Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["high"] = (object)Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["criticalhigh"] = (object)Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["agelow"] = (object)Common.returnAge(range.rr_agelow);
+                    this.fg_RefRange.Rows[index]["agehigh"] = (object)Common.returnAge(range.rr_agehigh);
+                    this.fg_RefRange.Rows[index]["sex"] = (object)range.rr_sex;
+                    this.fg_RefRange.Rows[index]["object"] = (object)range;
                 }
             }
             else
-                this.addRR(tmp);
+                this.addRR(range);
             // The selection is cleared so the next click on Add starts a fresh range instead of
             // editing this one.
             this.resetRRSelect();
@@ -644,8 +644,8 @@ namespace xEmr
         {
 
             this.initRefRngAlphaFG();
-            foreach (xRefRngAlpha xRefRngAlpha in Common.m_db.ReadRefRngAlphas(res_.rs_id))
-                this.addAR(xRefRngAlpha);
+            foreach (xRefRngAlpha alphaRange in Common.m_db.ReadRefRngAlphas(res_.rs_id))
+                this.addAR(alphaRange);
             this.fg_AlphaRanges.AutoSizeCols();
             this.fg_RefRange.Visible = false;
             this.fg_AlphaRanges.Visible = true;

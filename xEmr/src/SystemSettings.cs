@@ -342,22 +342,22 @@ namespace xEmr
             resetTestsFG();
             currentlySelectedTest = (xEngine.Framework.xSysTests)fg_Tests.Rows[i]["object"];
             fg_Tests.Rows[i].Style = csSelected;
-            List<xEngine.Framework.xSysTestToResult> tests = Common.m_db.ReadTestToResults(currentlySelectedTest.ts_code);
+            List<xEngine.Framework.xSysTestToResult> links = Common.m_db.ReadTestToResults(currentlySelectedTest.ts_code);
             addRemoveItems.initializeControl("Select Result", "Results for " + currentlySelectedTest.ts_code);
             List<xEngine.Framework.xSysResults> addResults = new List<xEngine.Framework.xSysResults>();
             // Splits the full result list by membership. Results already linked to this test go to
             // the destination list, and all the others go to the source list. Every result appears
             // exactly once.
-            foreach (xEngine.Framework.xSysResults test in resultList)
+            foreach (xEngine.Framework.xSysResults result in resultList)
             {
-                xEngine.Framework.xSysTestToResult existingTest = tests.Find(x => x.tr_rscode == test.rs_code);
-                if (existingTest == null)
+                xEngine.Framework.xSysTestToResult existingLink = links.Find(x => x.tr_rscode == result.rs_code);
+                if (existingLink == null)
                 {
-                    addResults.Add(test);
-                    addRemoveItems.AddToSource(test.rs_code);
+                    addResults.Add(result);
+                    addRemoveItems.AddToSource(result.rs_code);
                 } else
                 {
-                    addRemoveItems.AddToDestination(existingTest.tr_rscode);
+                    addRemoveItems.AddToDestination(existingLink.tr_rscode);
                 }
             }
             addRemoveItems.Visible = true;
@@ -452,9 +452,9 @@ namespace xEmr
                 // The new test is added to testList, so the duplicate-code check sees it right
                 // away. initFGTests later reloads the list anyway.
                 testList.Add(currentlySelectedTest);
-                foreach (string d in addRemoveItems.DestinationList)
+                foreach (string rsCode in addRemoveItems.DestinationList)
                 {
-                    xEngine.Framework.xSysTestToResult tr = new xEngine.Framework.xSysTestToResult { tr_tscode = currentlySelectedTest.ts_code, tr_rscode = d };
+                    xEngine.Framework.xSysTestToResult tr = new xEngine.Framework.xSysTestToResult { tr_tscode = currentlySelectedTest.ts_code, tr_rscode = rsCode };
                     Common.m_db.InsertSysTestToResult(tr);
                 }
 
@@ -483,18 +483,18 @@ namespace xEmr
                 // are inserted. Source entries that are currently linked are deleted. Links that
                 // already exist and are still wanted are left untouched.
                 List<xEngine.Framework.xSysTestToResult> existingTestToResult = Common.m_db.ReadTestToResults(currentlySelectedTest.ts_code);
-                foreach (string i in addRemoveItems.DestinationList)
+                foreach (string rsCode in addRemoveItems.DestinationList)
                 {
-                    if (existingTestToResult.Find(x => x.tr_rscode == i) == null)
+                    if (existingTestToResult.Find(x => x.tr_rscode == rsCode) == null)
                     {
-                        xEngine.Framework.xSysTestToResult newResult = new xEngine.Framework.xSysTestToResult { tr_tscode = currentlySelectedTest.ts_code, tr_rscode = i };
-                        Common.m_db.InsertSysTestToResult(newResult);
+                        xEngine.Framework.xSysTestToResult newLink = new xEngine.Framework.xSysTestToResult { tr_tscode = currentlySelectedTest.ts_code, tr_rscode = rsCode };
+                        Common.m_db.InsertSysTestToResult(newLink);
                     }
                 }
 
-                foreach (string i in addRemoveItems.SourceList)
+                foreach (string rsCode in addRemoveItems.SourceList)
                 {
-                    xEngine.Framework.xSysTestToResult deleteTestToResults = existingTestToResult.Find(x => x.tr_rscode == i);
+                    xEngine.Framework.xSysTestToResult deleteTestToResults = existingTestToResult.Find(x => x.tr_rscode == rsCode);
                     if (deleteTestToResults != null)
                     {
                         Common.m_db.DeleteSysTestToResults(deleteTestToResults);

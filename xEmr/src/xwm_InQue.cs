@@ -257,13 +257,12 @@ namespace xEmr
             {
                 if (thisClient.xEngineUid == Guid.Empty)
                 {
-                    xClientInfo thisHspServer;
-                    thisHspServer = xClientDS.GetClientResourceByxEngine(thisMsg.SendingEntityUid);
-                    if (thisHspServer != null)
+                    xClientInfo existingClient = xClientDS.GetClientResourceByxEngine(thisMsg.SendingEntityUid);
+                    if (existingClient != null)
                     {
-                        thisHspServer.stopTimer();
-                        Common.m_log.Debug(string.Format("Disconnecting Client ResourceID = {0}", thisHspServer.ResourceUid));
-                        xClientDS.Disconnect(thisHspServer.ResourceUid);
+                        existingClient.stopTimer();
+                        Common.m_log.Debug(string.Format("Disconnecting Client ResourceID = {0}", existingClient.ResourceUid));
+                        xClientDS.Disconnect(existingClient.ResourceUid);
 
                         Common.m_log.Debug("Re-Login of existing xEngine UID: " + thisMsg.SendingEntityUid.ToString() + " ");
 
