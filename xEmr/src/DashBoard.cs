@@ -136,7 +136,7 @@ namespace xEmr
 
             lbl_Feedback.Visible = false;
             foreach(xdevices device in devices) {
-                kvDeviceType dtype = (kvDeviceType)(byte)device.device_type;
+                kvDeviceType dtype = (kvDeviceType)device.device_type;
                 if(dtype == kvDeviceType.Biopsy || dtype==kvDeviceType.Chemistry) {
                     List<Control> controls = FindControls(device.device_id);
                     // The label and text box for a device are created once, on first sight of its

@@ -33,7 +33,7 @@ namespace xEmr
             //Get the type of the object
             Type type = typeof(T);
 
-            if ((object)Object1 == null || (object)object2 == null)
+            if (Object1 == null || object2 == null)
                 return false;
 
             //Loop through each properties inside class and get values for the property from both the objects and compare

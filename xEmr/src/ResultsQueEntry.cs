@@ -87,7 +87,7 @@ namespace xEmr
             pb_.WriteStringWithLen(ContainerXwmType);  // The type of xwm type being queued
             // The serializer output is expected to start with a type byte and an Int32 length.
             // DQE_Deserialize relies on that prefix.
-            pb_.Write(((xWireMessageSerializer)xwm).Serialize()); // Serialize the xwm we are queuing
+            pb_.Write(xwm.Serialize()); // Serialize the xwm we are queuing
         }
 
         void IDiskQueueEntry.DQE_Deserialize(PacketBuffer pb_)

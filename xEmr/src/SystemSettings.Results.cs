@@ -25,7 +25,7 @@ namespace xEmr
                 // skipped.
                 if (item.GetType() != typeof(TextBox))
                     continue;
-                this.errResultTab.SetError((Control)(TextBox)item, "");
+                this.errResultTab.SetError((Control)item, "");
             }
             // Setting the row count to 1 keeps the header row and removes every instrument row.
             this.fg_IRC.Rows.Count = 1;
@@ -41,7 +41,7 @@ namespace xEmr
                 if (index > 0)
                 {
                     this.fg_Results.Rows[index].Style = this.csNotSelected;
-                    this.currentResult = (xSysResults)null;
+                    this.currentResult = null;
                 }
             }
             // This clears the change flag even when no row was selected.
@@ -102,8 +102,8 @@ namespace xEmr
             this.fg_IRC.Cols[2].Name = "irc";
             this.fg_IRC.Cols[3].Name = "object";
             this.fg_IRC.Cols[4].Name = "instID";
-            this.fg_IRC.Rows[0]["inst"] = (object)"Instrument";
-            this.fg_IRC.Rows[0]["irc"] = (object)"Code";
+            this.fg_IRC.Rows[0]["inst"] = "Instrument";
+            this.fg_IRC.Rows[0]["irc"] = "Code";
             this.fg_IRC.Cols[3].Visible = false;
             this.fg_IRC.Cols[4].Visible = false;
             // Instrument names come from the device list and cannot be edited. Only the code
@@ -112,8 +112,8 @@ namespace xEmr
             foreach (xdevices instrument in this.instrumentList)
             {
                 this.fg_IRC.Rows.Add();
-                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["inst"] = (object)instrument.device_description;
-                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["instID"] = (object)instrument.device_id;
+                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["inst"] = instrument.device_description;
+                this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["instID"] = instrument.device_id;
                 // With no current result there are no stored codes to load, so only instrument
                 // names and ids are filled in.
                 if (this.currentResult != null)
@@ -123,11 +123,11 @@ namespace xEmr
                     xSysIRC irc = Common.m_db.ReadIRCByRcode(this.currentResult.rs_code, instrument.device_id);
                     if (irc != null)
                     {
-                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["irc"] = (object)irc.irc_irc;
-                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)irc;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["irc"] = irc.irc_irc;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = irc;
                     }
                     else
-                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = (object)null;
+                        this.fg_IRC.Rows[this.fg_IRC.Rows.Count - 1]["object"] = null;
                 }
             }
             this.fg_IRC.AutoSizeCols();
@@ -210,41 +210,41 @@ namespace xEmr
             // A null currentResult, or one not stored yet (rs_id below 1, as New makes it), means a
             // new result is being created, so any existing row with this code counts as a
             // duplicate.
-            if (this.isDuplicateResult(this.fg_Results, "code", (object)this.tb_ResultCode.Text, this.currentResult == null || this.currentResult.rs_id < 1))
+            if (this.isDuplicateResult(this.fg_Results, "code", this.tb_ResultCode.Text, this.currentResult == null || this.currentResult.rs_id < 1))
             {
-                this.errResultTab.SetError((Control)this.tb_ResultCode, "This Code has already been used, try a different code");
+                this.errResultTab.SetError(this.tb_ResultCode, "This Code has already been used, try a different code");
                 hasError = true;
             }
             if (this.tb_ResultCode.Text == string.Empty)
             {
-                this.errResultTab.SetError((Control)this.tb_ResultCode, "You must specify a Code");
+                this.errResultTab.SetError(this.tb_ResultCode, "You must specify a Code");
                 hasError = true;
             }
             if (this.tb_Hostitc.Text == string.Empty)
             {
-                this.errResultTab.SetError((Control)this.tb_Hostitc, "You must specify a Host Code");
+                this.errResultTab.SetError(this.tb_Hostitc, "You must specify a Host Code");
                 hasError = true;
             }
             int dp;
             if (!int.TryParse(this.tb_dp.Text, out dp) || dp < 0 || dp > 4)
             {
-                this.errResultTab.SetError((Control)this.tb_dp, "Decimal must be between 0 and 4");
+                this.errResultTab.SetError(this.tb_dp, "Decimal must be between 0 and 4");
                 hasError = true;
             }
             int hostOrder;
             if (!int.TryParse(this.tb_HostOrder.Text, out hostOrder) || hostOrder < 0 || hostOrder > 999)
             {
-                this.errResultTab.SetError((Control)this.tb_HostOrder, "Host order must be between 0 and 999");
+                this.errResultTab.SetError(this.tb_HostOrder, "Host order must be between 0 and 999");
                 hasError = true;
             }
             if (this.tb_ResultName.Text == string.Empty)
             {
-                this.errResultTab.SetError((Control)this.tb_ResultName, "You must enter a test name");
+                this.errResultTab.SetError(this.tb_ResultName, "You must enter a test name");
                 hasError = true;
             }
             if (this.cb_ResultType.SelectedIndex == -1)
             {
-                this.errResultTab.SetError((Control)this.cb_ResultType, "You must select a result type");
+                this.errResultTab.SetError(this.cb_ResultType, "You must select a result type");
                 hasError = true;
             }
             // Every check above runs before this point, so all faulty fields show their error
@@ -415,16 +415,16 @@ namespace xEmr
             foreach (xRefRngNum range in Common.m_db.ReadRefRngNum(res_.rs_id))
             {
                 this.fg_RefRange.Rows.Add();
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(range.rr_agelow);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(range.rr_agehigh);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)range.rr_sex;
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = Common.returnAge(range.rr_agelow);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = Common.returnAge(range.rr_agehigh);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = range.rr_sex;
                 // Values are formatted with the result's decimal places, so changing rs_dp changes
                 // how every range is displayed.
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
-                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)range;
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
+                this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = range;
             }
             this.fg_AlphaRanges.Visible = false;
             this.fg_RefRange.Visible = true;
@@ -447,13 +447,13 @@ namespace xEmr
             this.fg_RefRange.Cols[7].Name = "high";
             this.fg_RefRange.Cols[8].Name = "criticalhigh";
             this.fg_RefRange.Cols[4].Visible = false;
-            this.fg_RefRange.Rows[0]["agelow"] = (object)"Age Low";
-            this.fg_RefRange.Rows[0]["agehigh"] = (object)"Age High";
-            this.fg_RefRange.Rows[0]["sex"] = (object)"Sex";
-            this.fg_RefRange.Rows[0]["criticalhigh"] = (object)"Crit Hi";
-            this.fg_RefRange.Rows[0]["high"] = (object)"High";
-            this.fg_RefRange.Rows[0]["criticallow"] = (object)"Crit Low";
-            this.fg_RefRange.Rows[0]["low"] = (object)"Low";
+            this.fg_RefRange.Rows[0]["agelow"] = "Age Low";
+            this.fg_RefRange.Rows[0]["agehigh"] = "Age High";
+            this.fg_RefRange.Rows[0]["sex"] = "Sex";
+            this.fg_RefRange.Rows[0]["criticalhigh"] = "Crit Hi";
+            this.fg_RefRange.Rows[0]["high"] = "High";
+            this.fg_RefRange.Rows[0]["criticallow"] = "Crit Low";
+            this.fg_RefRange.Rows[0]["low"] = "Low";
             this.fg_RefRange.AutoSizeCols();
             this.fg_RefRange.MouseUp += new MouseEventHandler(fg_RefRange_MouseUp);
         }
@@ -496,7 +496,7 @@ namespace xEmr
             {
                 string error;
                 crossed |= !this.compareRefRng(items[i], out error);
-                this.errResultTab.SetError((Control)boxes[i], error);
+                this.errResultTab.SetError(boxes[i], error);
             }
             if (crossed)
                 return;
@@ -531,21 +531,21 @@ namespace xEmr
                 // FindRow compares against the record in the hidden "object" column. An edited
                 // range is found in its own row and updated there. A new range is not found and is
                 // appended.
-                int index = this.fg_RefRange.FindRow((object)range, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
+                int index = this.fg_RefRange.FindRow(range, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
                 if (index < 1)
                 {
                     this.addRR(range);
                 }
                 else
                 {
-                    this.fg_RefRange.Rows[index]["criticallow"] = (object)Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["low"] = (object)Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["high"] = (object)Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["criticalhigh"] = (object)Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
-                    this.fg_RefRange.Rows[index]["agelow"] = (object)Common.returnAge(range.rr_agelow);
-                    this.fg_RefRange.Rows[index]["agehigh"] = (object)Common.returnAge(range.rr_agehigh);
-                    this.fg_RefRange.Rows[index]["sex"] = (object)range.rr_sex;
-                    this.fg_RefRange.Rows[index]["object"] = (object)range;
+                    this.fg_RefRange.Rows[index]["criticallow"] = Common.returnPrecisionResult(range.rr_criticallow, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["low"] = Common.returnPrecisionResult(range.rr_low, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["high"] = Common.returnPrecisionResult(range.rr_high, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["criticalhigh"] = Common.returnPrecisionResult(range.rr_criticalhigh, this.currentResult.rs_dp);
+                    this.fg_RefRange.Rows[index]["agelow"] = Common.returnAge(range.rr_agelow);
+                    this.fg_RefRange.Rows[index]["agehigh"] = Common.returnAge(range.rr_agehigh);
+                    this.fg_RefRange.Rows[index]["sex"] = range.rr_sex;
+                    this.fg_RefRange.Rows[index]["object"] = range;
                 }
             }
             else
@@ -563,29 +563,29 @@ namespace xEmr
             // A new row is appended after the last one. Its record goes in the hidden column so
             // save and later edits can find it.
             this.fg_RefRange.Rows.Add();
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = (object)Common.returnAge(rr.rr_agelow);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = (object)Common.returnAge(rr.rr_agehigh);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = (object)rr.rr_sex;
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = (object)Common.returnPrecisionResult(rr.rr_criticallow, this.currentResult.rs_dp);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = (object)Common.returnPrecisionResult(rr.rr_low, this.currentResult.rs_dp);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = (object)Common.returnPrecisionResult(rr.rr_high, this.currentResult.rs_dp);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = (object)Common.returnPrecisionResult(rr.rr_criticalhigh, this.currentResult.rs_dp);
-            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = (object)rr;
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agelow"] = Common.returnAge(rr.rr_agelow);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["agehigh"] = Common.returnAge(rr.rr_agehigh);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["sex"] = rr.rr_sex;
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticallow"] = Common.returnPrecisionResult(rr.rr_criticallow, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["low"] = Common.returnPrecisionResult(rr.rr_low, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["high"] = Common.returnPrecisionResult(rr.rr_high, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["criticalhigh"] = Common.returnPrecisionResult(rr.rr_criticalhigh, this.currentResult.rs_dp);
+            this.fg_RefRange.Rows[this.fg_RefRange.Rows.Count - 1]["object"] = rr;
         }
         private void resetRRSelect()
         {
 
             // A refused range's markers go with it, so the next range opens without them.
             foreach (TextBox box in new[] { this.tb_CritLow, this.tb_low, this.tb_high, this.tb_CritHigh })
-                this.errResultTab.SetError((Control)box, "");
+                this.errResultTab.SetError(box, "");
             if (this.currentRefRngNum == null)
                 return;
             // The normal style is restored on the selected range row before the selection is
             // dropped.
-            int index = this.fg_RefRange.FindRow((object)this.currentRefRngNum, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
+            int index = this.fg_RefRange.FindRow(this.currentRefRngNum, 1, this.fg_RefRange.Cols.IndexOf("object"), false);
             if (index > 0)
                 this.fg_RefRange.Rows[index].Style = this.csNotSelected;
-            this.currentRefRngNum = (xRefRngNum)null;
+            this.currentRefRngNum = null;
         }
         private void btn_CancelRefRng_Click(object sender, EventArgs e)
         {
@@ -662,8 +662,8 @@ namespace xEmr
             this.fg_AlphaRanges.Cols[2].Name = "flag";
             this.fg_AlphaRanges.Cols[3].Name = "object";
             this.fg_AlphaRanges.Cols[3].Visible = false;
-            this.fg_AlphaRanges.Rows[0]["value"] = (object)"Value";
-            this.fg_AlphaRanges.Rows[0]["flag"] = (object)"Flag";
+            this.fg_AlphaRanges.Rows[0]["value"] = "Value";
+            this.fg_AlphaRanges.Rows[0]["flag"] = "Flag";
             this.fg_AlphaRanges.AutoSizeCols();
             this.fg_AlphaRanges.MouseUp += new MouseEventHandler(fg_AlphaRanges_MouseUp);
         }
@@ -671,19 +671,19 @@ namespace xEmr
         {
 
             this.fg_AlphaRanges.Rows.Add();
-            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["value"] = (object)ar.ar_value;
-            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["flag"] = (object)ar.ar_flag;
-            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["object"] = (object)ar;
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["value"] = ar.ar_value;
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["flag"] = ar.ar_flag;
+            this.fg_AlphaRanges.Rows[this.fg_AlphaRanges.Rows.Count - 1]["object"] = ar;
         }
         private void resetARSelect()
         {
 
             if (this.currentRefRngAlpha == null)
                 return;
-            int index = this.fg_AlphaRanges.FindRow((object)this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
+            int index = this.fg_AlphaRanges.FindRow(this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
             if (index > 0)
                 this.fg_AlphaRanges.Rows[index].Style = this.csNotSelected;
-            this.currentRefRngAlpha = (xRefRngAlpha)null;
+            this.currentRefRngAlpha = null;
         }
         /// <summary>
         /// Opens the selected range in the editor. The value is what identifies a stored alpha
@@ -701,7 +701,7 @@ namespace xEmr
             this.tb_AlphaRangeValue.Text = this.currentRefRngAlpha.ar_value;
             this.tb_AlphaRangeValue.Enabled = false;
             this.cb_AlphaFlag.SelectedItem = this.currentRefRngAlpha.ar_flag;
-            this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "");
+            this.errResultTab.SetError(this.tb_AlphaRangeValue, "");
             this.gb_RefRange.Visible = false;
             this.btn_AlphaSaveUpdate.Text = "Update";
             this.btn_AlphaRangeRemove.Visible = true;
@@ -712,12 +712,12 @@ namespace xEmr
 
             if (this.tb_AlphaRangeValue.Text == string.Empty)
             {
-                this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "You must enter a value");
+                this.errResultTab.SetError(this.tb_AlphaRangeValue, "You must enter a value");
                 return;
             }
             if (this.cb_AlphaFlag.SelectedIndex == -1)
             {
-                this.errResultTab.SetError((Control)this.cb_AlphaFlag, "You must select a flag");
+                this.errResultTab.SetError(this.cb_AlphaFlag, "You must select a flag");
                 return;
             }
             if (this.currentRefRngAlpha == null)
@@ -727,7 +727,7 @@ namespace xEmr
                 {
                     if ((string)this.fg_AlphaRanges.Rows[index]["value"] == this.tb_AlphaRangeValue.Text)
                     {
-                        this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "This value already has a range");
+                        this.errResultTab.SetError(this.tb_AlphaRangeValue, "This value already has a range");
                         return;
                     }
                 }
@@ -737,14 +737,14 @@ namespace xEmr
             else
             {
                 this.currentRefRngAlpha.ar_flag = (string)this.cb_AlphaFlag.SelectedItem;
-                int index = this.fg_AlphaRanges.FindRow((object)this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
+                int index = this.fg_AlphaRanges.FindRow(this.currentRefRngAlpha, 1, this.fg_AlphaRanges.Cols.IndexOf("object"), false);
                 if (index > 0)
-                    this.fg_AlphaRanges.Rows[index]["flag"] = (object)this.currentRefRngAlpha.ar_flag;
+                    this.fg_AlphaRanges.Rows[index]["flag"] = this.currentRefRngAlpha.ar_flag;
             }
             // As with the numeric ranges, the change reaches the database through Save.
             this.ResultHasChange = true;
-            this.errResultTab.SetError((Control)this.tb_AlphaRangeValue, "");
-            this.errResultTab.SetError((Control)this.cb_AlphaFlag, "");
+            this.errResultTab.SetError(this.tb_AlphaRangeValue, "");
+            this.errResultTab.SetError(this.cb_AlphaFlag, "");
             this.resetARSelect();
             this.fg_AlphaRanges.AutoSizeCols();
             this.gb_AlphaRange.Visible = false;
