@@ -64,7 +64,6 @@ namespace ageTextBox
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			int _selStart = this.SelectionStart;
 			int _txtLen = this.Text.Length;
 			switch (e.KeyCode)
 			{
@@ -99,7 +98,6 @@ namespace ageTextBox
 						}
 					}
 
-					var _selText = this.SelectedText;
 					// If the deleted selection contains a unit letter, a unit may be entered
 					// again.
 					if ((this.SelectedText.ToUpper().Contains("Y") | this.SelectedText.ToUpper().Contains("M") | this.SelectedText.ToUpper().Contains("D") | this.SelectedText.ToUpper().Contains("H")))
@@ -114,7 +112,6 @@ namespace ageTextBox
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			base.OnKeyPress(e);
-			int _textLeft = this.Text.Length;
 			// The uppercased character is cast straight to Keys, so '0' to '9' land on D0 to D9
 			// and a unit letter lands on the Keys member whose name is that letter, which IsLetter
 			// compares by name. Only a digit character counts as a number: '`' also lands on NumPad0.

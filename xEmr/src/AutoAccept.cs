@@ -64,12 +64,10 @@ namespace xEmr
         void autoAcceptWithoutOrders()
         {
             List<xresult> results = ConfigDbBase<xEmrConfigDb>.Instance.ReadResults();
-            // This instance is replaced on every iteration and is never used as it stands.
-            RunData rd = new RunData();
 
             foreach (xresult result in results)
             {
-                rd = new RunData();
+                RunData rd = new RunData();
                 rd.CreateRunData(result);
                 // Results whose MRN has no stored patient are skipped and left in the result
                 // table, so they are tried again on every pass.
@@ -320,8 +318,6 @@ namespace xEmr
 
             //get list of clients, and check if they have a Host device. If so, send the message
             List<xClientInfo> clientList = xClientDS.GetClientList();
-            // The string copy is never read.
-            string test = pb.GetRangeCopyAsString(0, pb.Length);
 
             foreach (xClientInfo client in clientList)
             {
@@ -582,16 +578,6 @@ namespace xEmr
                 c02_LastName = user.user_lname,
                 c03_FirstName = user.user_fname
             };
-
-            // This copy of the ordering provider is never attached to the message.
-            xHL7PhysicianInfo opi = new xHL7PhysicianInfo(Storage)
-            {
-                c01_ID = oObr.f16_OrderingProvider.c01_ID,
-                c02_LastName = oObr.f16_OrderingProvider.c02_LastName,
-                c03_FirstName = oObr.f16_OrderingProvider.c03_FirstName,
-            };
-            opi.c04_Initial = oObr.f16_OrderingProvider.c04_Initial.Length == 0 ? string.Empty : oObr.f16_OrderingProvider.c04_Initial.Substring(0, 1);
-            opi.c08_SourceTable = "U";
 
             xHL7ProducerInfo producer = new xHL7ProducerInfo(Storage)
             {

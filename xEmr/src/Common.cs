@@ -37,8 +37,7 @@ namespace xEmr
 
         public static void UpdateProcessIcon(xdevices device)
         {
-            ContextMenus cm = reBuildMenus();
-            cm.BuildMenu();
+            reBuildMenus().BuildMenu();
         }
 
         public static void DisposeProcessIcon()
@@ -213,8 +212,7 @@ namespace xEmr
         public static string returnPrecisionResult(decimal? value, int dp)
         {
             if (value == null) return null;
-            string rtn = Math.Round((decimal)value, dp).ToString(String.Format("F{0}", dp));            
-            return rtn;
+            return Math.Round((decimal)value, dp).ToString(String.Format("F{0}", dp));
         }
         public static decimal? convertDecimal(string value)
         {
@@ -427,9 +425,6 @@ namespace xEmr
         public static List<RunResults> getResults(RunData run, string sex, DateTime dob_, xParamDictionary inst_params)
         {
             List<RunResults> results = new List<RunResults>();
-            // The return value is discarded. This call is kept only for whatever side effect
-            // ReadSysResults has.
-            ConfigDbBase<xEmrConfigDb>.Instance.ReadSysResults();
             foreach (var pat in run.storage.Header.Patients)
             {
                 foreach (var ord in pat.Orders)

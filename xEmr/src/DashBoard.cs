@@ -105,7 +105,6 @@ namespace xEmr
             fg_Devices.Cols[2].Name = "status";
             fg_Devices.Rows[0]["name"] = "Device Name";
             fg_Devices.Rows[0]["status"] = "Device Status";
-            int c;
 
             foreach(xDeviceInfo info in xClientDS.xDeviceInfo) {
                 fg_Devices.Rows.Add();
@@ -122,9 +121,8 @@ namespace xEmr
             fg_Devices.Cols["name"].AllowEditing = false;
             fg_Devices.Cols["status"].AllowEditing = false;
             fg_Devices.AutoSizeCols();
-            c = fg_Devices.Cols["name"].Width + fg_Devices.Cols["status"].Width;
             // Sizes the grid to its two visible columns plus a small margin.
-            fg_Devices.Width = c + 4;
+            fg_Devices.Width = fg_Devices.Cols["name"].Width + fg_Devices.Cols["status"].Width + 4;
         }
 
         private void updateCounts() {

@@ -134,7 +134,6 @@ namespace xEmr
             Date_Time.sDateFormat = Common.m_params.ParamString("date_format", "MM/dd/yyyy");
             Date_Time.sTimeFormat = Common.m_params.ParamString("time_format", "24 hour");
             Common.m_log.Info("Determining Product Type");
-            xEmrConfigDb.Instance.Info.ParamString("xEmrModel", "");
             if (xEmrConfigDb.Instance.Info.ParamString("xEmrModel", "") == "xEmrPlus")
             {
                 Common.m_hasOrders = true;

@@ -275,15 +275,6 @@ namespace xEmr
                 };
 
 
-                xHL7PhysicianInfo doc = new xHL7PhysicianInfo(hl7)
-                {
-                    c01_ID = m_physician.physician_upin,
-                    c02_LastName = m_physician.physician_lname,
-                    c03_FirstName = m_physician.physician_fname,
-                    c04_Initial = m_physician.physician_mname.Length == 0 ? string.Empty : m_physician.physician_mname.Substring(0, 1),
-                    c08_SourceTable = "U"
-                };
-
                 xHL7ProducerInfo producer = new xHL7ProducerInfo(hl7)
                 {
                     c01_ID = Common.m_params.ParamString("producer_id", ""),

@@ -244,8 +244,7 @@ namespace xEmr
             catch (Exception ex)
             {
                 // The failure is shown on the screen; the next edit hides it again.
-                string msg = ex.Message;
-                lbl_Warning.Text = "The physician was not saved: " + msg;
+                lbl_Warning.Text = "The physician was not saved: " + ex.Message;
                 lbl_Warning.Visible = true;
             }
         }

@@ -141,7 +141,6 @@ namespace xEmr
                     xEmrConfigDb.Instance.DeleteResult((xresult)fg_ResultLog.Rows[r]["object"]);
             }
 
-            xEmrConfigDb.Instance.ReadResults();
             Cursor.Current = Cursors.Default;
             refreshFG();
         }

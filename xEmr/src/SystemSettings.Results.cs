@@ -50,8 +50,7 @@ namespace xEmr
         private void tb_KeyDown(object sender, KeyEventArgs e)
         {
 
-            Control control = (Control)sender;
-            this.errResultTab.SetError(control, "");
+            this.errResultTab.SetError((Control)sender, "");
         }
         /// <summary>
         /// A new result must not match any row. An existing result already has its own row, so a
@@ -188,10 +187,9 @@ namespace xEmr
             if (this.cb_ResultType.SelectedIndex == -1)
                 return;
             int? selectedValue = this.cb_ResultType.SelectedValue as int?;
-            int num = 0;
             // SelectedValue is read as a nullable int, so a non-int value gives null and goes to
             // the alpha path. Only a value of exactly 0 selects the numeric layout.
-            if (selectedValue.GetValueOrDefault() == num & selectedValue.HasValue)
+            if (selectedValue == 0)
                 this.init4Numeric();
             else
                 this.init4Alpha();
@@ -279,10 +277,9 @@ namespace xEmr
                         {
                             xRefRngNum range = (xRefRngNum)this.fg_RefRange.Rows[index]["object"];
                             range.rr_rsid = rsID;
-                            int id = Common.m_db.InsertRefRngNum(range);
                             // The returned id is written back into the record so a later save
                             // updates this row instead of inserting it again.
-                            range.rr_id = id;
+                            range.rr_id = Common.m_db.InsertRefRngNum(range);
                         }
                     }
                     else
@@ -309,8 +306,7 @@ namespace xEmr
                             // An id of -1 marks the record as not yet stored for
                             // InsertOrUpdateIRC.
                             irc.irc_id = -1;
-                            xSysIRC xSysIrc2 = irc;
-                            Common.m_db.InsertOrUpdateIRC(xSysIrc2);
+                            Common.m_db.InsertOrUpdateIRC(irc);
                         }
                     }
                     this.AddToFgResults(newResult);
@@ -334,8 +330,7 @@ namespace xEmr
                             // inserted. Ranges that were already stored are updated.
                             if (range.rr_id == -1)
                             {
-                                int id = Common.m_db.InsertRefRngNum(range);
-                                range.rr_id = id;
+                                range.rr_id = Common.m_db.InsertRefRngNum(range);
                             }
                             else
                                 Common.m_db.UpdateRefRngNum(range);

@@ -344,7 +344,6 @@ namespace xEmr
             fg_Tests.Rows[i].Style = csSelected;
             List<xEngine.Framework.xSysTestToResult> links = Common.m_db.ReadTestToResults(currentlySelectedTest.ts_code);
             addRemoveItems.initializeControl("Select Result", "Results for " + currentlySelectedTest.ts_code);
-            List<xEngine.Framework.xSysResults> addResults = new List<xEngine.Framework.xSysResults>();
             // Splits the full result list by membership. Results already linked to this test go to
             // the destination list, and all the others go to the source list. Every result appears
             // exactly once.
@@ -353,7 +352,6 @@ namespace xEmr
                 xEngine.Framework.xSysTestToResult existingLink = links.Find(x => x.tr_rscode == result.rs_code);
                 if (existingLink == null)
                 {
-                    addResults.Add(result);
                     addRemoveItems.AddToSource(result.rs_code);
                 } else
                 {
@@ -643,7 +641,6 @@ namespace xEmr
         private void fg_Results_MouseDown(object sender, MouseEventArgs e)
         {
             int i = fg_Results.MouseRow;
-            int j = fg_Results.MouseCol;
             if (i < 1) return;
             lbl_FeedBack.Visible = false;
 
@@ -761,8 +758,7 @@ namespace xEmr
 
         private xEngine.Framework.xSysResults SetupxResultStaticClass()
         {
-            xEngine.Framework.xSysResults r = new xEngine.Framework.xSysResults();
-            return SetupResultStaticClass(r);
+            return SetupResultStaticClass(new xEngine.Framework.xSysResults());
         }
 
         /// <summary>

@@ -173,9 +173,8 @@ namespace xEmr
                 m_log.Error("Received Device Info message for non existent xEngine");
                 return false;
             }
-            List<xEngine.Framework.DeviceInfo>  ar = thisMsg.Devices;
             Common.m_log.Debug("Registering Devices");
-            foreach (var item in ar)
+            foreach (var item in thisMsg.Devices)
             {
 
                 xEngine.Framework.xdevices  thisDevice = thisEngine.GetDevice(item.DeviceUid);
