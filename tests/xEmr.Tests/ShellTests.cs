@@ -408,9 +408,9 @@ namespace xEmr.Tests
             Assert.Equal(new[] { "Chem One Received: 1", "Exit" }, items);
 
             var order = new xwmOrder { BlobType = kvKey.xwmStorageAndOrderBlob1jd, BinaryBlob = new byte[0], StringBlob = "" };
-            Common.m_db.InsertOutputLog(new xoutlog { timestamp = new DateTime(2024, 3, 14, 9, 5, 0), log_description = "download", log_device_Uid = chem.device_uid, log_msg_Uid = order.MessageUid, log_status = 2, log_blob = order.Serialize() }, 100);
+            Common.m_db.InsertOutputLog(new xoutlog { timestamp = new DateTime(2024, 3, 14, 9, 5, 0), log_description = "download", log_device_Uid = chem.device_uid, log_msg_Uid = order.MessageUid, log_status = (int)LogStatus.Processed, log_blob = order.Serialize() }, 100);
             var results = new xwmResults { BlobType = kvKey.xwmStorageAndResultBlob4jd, BinaryBlob = new byte[0] };
-            Common.m_db.InsertOutputLog(new xoutlog { timestamp = DateTime.Now, log_description = "result", log_device_Uid = chem.device_uid, log_msg_Uid = results.MessageUid, log_status = 1, log_blob = results.Serialize() }, 100);
+            Common.m_db.InsertOutputLog(new xoutlog { timestamp = DateTime.Now, log_description = "result", log_device_Uid = chem.device_uid, log_msg_Uid = results.MessageUid, log_status = (int)ClientStatus.ReadyForResults, log_blob = results.Serialize() }, 100);
             using (var dlg = new dOutputLog("Orders"))
             {
                 var rows = TestEnv.Find<ListView>(dlg, "lv_OutputLog").Items.Cast<ListViewItem>().ToList();

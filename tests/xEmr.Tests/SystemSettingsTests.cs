@@ -136,7 +136,7 @@ namespace xEmr.Tests
         public void NewTestIsSavedWithItsResultAndInstrumentCode()
         {
             TestEnv.NewDb();
-            var inst = new xdevices { device_id = -1, device_uid = Guid.NewGuid(), device_parent_uid = Guid.NewGuid(), device_name = "Chem1", device_description = "Chem One", device_type = 1 };
+            var inst = new xdevices { device_id = -1, device_uid = Guid.NewGuid(), device_parent_uid = Guid.NewGuid(), device_name = "Chem1", device_description = "Chem One", device_type = (int)kvDeviceType.Chemistry };
             Common.m_db.InsertDevice(inst);
             AddResult("GLU", "Glucose");
             var ss = Open(out MainScreen main);

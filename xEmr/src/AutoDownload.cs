@@ -41,7 +41,7 @@ namespace xEmr
             {
                 // Exceptions are caught for the whole pass, so a failure on one device also skips
                 // the devices after it until the next pass.
-                List<xdevices> instruments = Common.m_db.ReadDevices(1);    //1 == instrument type
+                List<xdevices> instruments = Common.m_db.ReadDevices((int)kvDeviceType.Chemistry);    //1 == instrument type
                 foreach (xdevices dev in instruments)
                 {
                     xParamDictionary deviceParams = Common.m_db.ReadParams(dev.device_name);

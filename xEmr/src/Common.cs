@@ -65,11 +65,11 @@ namespace xEmr
             {
                 // Order counts are shown only for type 4 devices, and only when orders are
                 // enabled. Type 1 devices show result counts.
-                if (dev.device_type == 4 && m_hasOrders)
+                if (dev.device_type == (int)kvDeviceType.Biopsy && m_hasOrders)
                 {
                     cm.addMenuItem(dev.device_description + " Received: " + ConfigDbBase<xEmrConfigDb>.Instance.CountOrders(dev.device_uid).ToString(), new EventHandler(Orders_Click), Properties.Resources.EmrOrders, false);
                 }
-                else if (dev.device_type == 1)
+                else if (dev.device_type == (int)kvDeviceType.Chemistry)
                 {
                     cm.addMenuItem(dev.device_description + " Received: " + ConfigDbBase<xEmrConfigDb>.Instance.CountResults(dev.device_uid).ToString(), new EventHandler(Results_Click), Properties.Resources.Instrument, false);
                 }
@@ -123,7 +123,7 @@ namespace xEmr
                     log_description = desc,
                     log_device_Uid = r.dst_device_uid,
                     log_msg_Uid = que.MessageUid,
-                    log_status = 1,
+                    log_status = (int)ClientStatus.ReadyForResults,
                     log_blob = oxwm.Serialize()
                 };
                 

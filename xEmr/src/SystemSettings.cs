@@ -57,7 +57,7 @@ namespace xEmr
             csNotSelected.ForeColor = Color.Black;
             csNotSelected.Font = new Font(Font, FontStyle.Regular);
 
-            instrumentList = Common.m_db.ReadDevices(1);
+            instrumentList = Common.m_db.ReadDevices((int)xEngine.Framework.kvDeviceType.Chemistry);
 
             // SetupResultDetails sets SelectedValue to rs_type and the save stores SelectedIndex,
             // so each item's value is its index. The list is bound here, once the screen sits on

@@ -338,10 +338,10 @@ namespace xEmr
             {
                 xEngine.Framework.xwmStatus xwm = new xEngine.Framework.xwmStatus();
                 xwm.MessageUid = Guid.NewGuid();
-                xwm.SendingEntityUidType = (xEngine.Framework.kvKey)3;
+                xwm.SendingEntityUidType = xEngine.Framework.kvKey.xEmrClient;
                 xwm.SendingEntityUid = new Guid(xEngine.Framework.ConfigDbBase<
                     xEngine.Framework.xEmrConfigDb>.Instance.Info.ParamString("EmrDesktopUI_Uid", Guid.Empty.ToString()));
-                xwm.RecipientEntityUidType = (xEngine.Framework.kvKey)2;
+                xwm.RecipientEntityUidType = xEngine.Framework.kvKey.xEngineClient;
                 xwm.RecipientEntityUid = client_.xEngineUid;
                 xwm.RefMessageUid = gRef;
                 xwm.StatusCode = xEngine.Framework.kvStatusCode.OK;
