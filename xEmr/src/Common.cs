@@ -733,7 +733,7 @@ namespace xEmr
             {
                 Common.m_log.Error("OrderData:");
                 Common.m_log.Error(_e.Message);
-                Common.m_log.Error(_e.StackTrace.ToString());
+                Common.m_log.Error(_e.StackTrace);
             }
         }
     }

@@ -75,7 +75,7 @@ namespace xEmr
         {
             // Goes through the shared format info, not through the current culture's patterns:
             // the short date and short time patterns ("g").
-            return Convert.ToDateTime(dt, DateTimeFormat).ToString("g", DateTimeFormat);
+            return dt.ToString("g", DateTimeFormat);
         }
         
         /// <summary>
@@ -84,7 +84,7 @@ namespace xEmr
         /// </summary>
         public static string DateToString(DateTime dt)
         {          
-            return (Convert.ToDateTime(dt).ToString(Date_Time.sDateFormat));
+            return dt.ToString(Date_Time.sDateFormat);
         }
 
 

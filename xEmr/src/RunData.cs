@@ -115,7 +115,7 @@ namespace xEmr
                 // Errors are logged, not rethrown, so a bad message leaves partial data behind.
                 Common.m_log.Error("RunData:");
                 Common.m_log.Error(x.Message);
-                Common.m_log.Error(x.StackTrace.ToString());
+                Common.m_log.Error(x.StackTrace);
             }
         }
     }
