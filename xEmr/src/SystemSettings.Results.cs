@@ -152,7 +152,6 @@ namespace xEmr
             this.lbl_dp.Visible = true;
             this.tb_dp.Visible = false;
             this.tb_RangeText.Visible = true;
-            this.tb_RangeText.Visible = true;
             this.setupRefRngAlphaFG(this.currentResult);
             this.tb_RangeText.Focus();
             this.gb_AlphaRange.Visible = false;
@@ -318,7 +317,6 @@ namespace xEmr
                     // refers to it.
                     xSysResults oldResult = this.currentResult;
                     this.currentResult = this.SetupResultStaticClass(this.currentResult);
-                    Common.m_db.UpdateSysResult(this.currentResult);
                     Common.m_db.UpdateSysResult(this.currentResult);
                     if (this.cb_ResultType.SelectedIndex == 0)
                     {
