@@ -53,10 +53,10 @@ namespace xEmr
 
                 if (!xClientDS.m_wireMsgInQue.isEmpty)
                 {
-                    WireMessageIn xwm = xClientDS.m_wireMsgInQue.Next();
-                    m_log.Debug2("Processing " + xwm.xwm.GetType().AssemblyQualifiedName + Environment.NewLine +
-                        "Wire Message for Client " + xwm.m_clientGuid.ToString());
-                    HandleWireMessage((dynamic)xwm.xwm, xwm.m_clientGuid);
+                    WireMessageIn incoming = xClientDS.m_wireMsgInQue.Next();
+                    m_log.Debug2("Processing " + incoming.xwm.GetType().AssemblyQualifiedName + Environment.NewLine +
+                        "Wire Message for Client " + incoming.m_clientGuid.ToString());
+                    HandleWireMessage((dynamic)incoming.xwm, incoming.m_clientGuid);
                 }
             }
         }
